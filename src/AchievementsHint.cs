@@ -1,0 +1,17 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class AchievementsHint : HintDialogContent
+{
+    public Text title;
+
+    private void Start()
+    {
+        // Marks this hint as seen in the profile when it is opened.
+        string bonusType = "AchievementsHint";
+        Profile.SetHintShown(bonusType);
+
+        title.text = Strings.Get("AchievementsHint_Title");
+        message.text = Strings.Get("AchievementsHint_Message");
+    }
+}

@@ -1,0 +1,121 @@
+using UnityEngine;
+using System.Collections;
+using System.Collections.Generic;
+using SimpleJSON;
+
+public class Papercraft : MonoBehaviour
+{
+	public class ImageDescription
+	{
+		public LocalizedString url;
+		public int width;
+		public int height;
+	}
+
+	public class ModelDescription
+	{
+		public string id;
+		public ImageDescription image;
+		public LocalizedString title;
+		public LocalizedString link;
+	}
+
+	public delegate void EventHandler();
+	public static event EventHandler OnLoadComplete;
+	public static event EventHandler OnLoadError;
+
+	private const string PAPERCRAFT_URL = "https://papercraft.example/papercraft/bravetrain/papercraft.json";
+	private const string PAPERCRAFT_PLAYERPREFS_KEY = "Papercraft";
+
+	private static Papercraft instance;
+	
+	public static bool isLoaded { get; private set; }
+	public static bool isNew { get; private set; }
+	public static List<ModelDescription> descriptions;
+
+	private bool loadStarted = false;
+	private int storedRevision;
+
+	public static void SetShown()
+	{
+		isNew = false;
+	}
+
+	private void Start()
+	{
+		instance = this;
+
+		storedRevision = 0;
+		if(PlayerPrefs.HasKey(PAPERCRAFT_PLAYERPREFS_KEY))
+		{
+			storedRevision = PlayerPrefs.GetInt(PAPERCRAFT_PLAYERPREFS_KEY);
+		}
+
+		Load();
+	}
+
+	public static void Load()
+	{
+		instance._Load();
+	}
+
+	private void _Load()
+	{
+		if(loadStarted) return;
+		loadStarted = true;
+		StartCoroutine(LoadWeb());
+	}
+
+	private IEnumerator LoadWeb()
+	{
+		WWW www = new WWW(PAPERCRAFT_URL);
+		yield return www;
+		
+		loadStarted = false;
+		if(string.IsNullOrEmpty(www.error))
+		{
+			isLoaded = true;
+			ParseJSON(www.text);
+
+			if(OnLoadComplete != null)
+			{
+				OnLoadComplete();
+			}
+		}
+		else
+		{
+			if(OnLoadError != null)
+			{
+				OnLoadError();
+			}
+		}
+	}
+
+	private void ParseJSON(string text)
+	{
+		JSONNode node = JSON.Parse(text);
+
+		int revision = node["revision"].AsInt;
+		isNew = revision != storedRevision;
+		PlayerPrefs.SetInt(PAPERCRAFT_PLAYERPREFS_KEY, revision);
+
+		descriptions = new List<ModelDescription>();
+		for(int i = 0; i < node["models"].Count; i++)
+		{
+			ModelDescription descr = new ModelDescription();
+			JSONNode modelNode = node["models"][i];
+
+			descr.id = (string)modelNode["id"];
+
+			descr.image = new ImageDescription();
+			descr.image.url = new LocalizedString(modelNode["image"]["url"]);
+			descr.image.width = modelNode["image"]["width"].AsInt;
+			descr.image.height = modelNode["image"]["height"].AsInt;
+
+			descr.title = new LocalizedString(modelNode["title"]);
+			descr.link = new LocalizedString(modelNode["link"]);
+
+			descriptions.Add(descr);
+		}
+	}
+}
