@@ -97,13 +97,13 @@ public class AchievementProfile
     }
 
     /// <summary>
-    /// Gte keeps the best single value once it reaches the step target; any other operation adds
-    /// val up. With a target of 10, Gte ignores 7 and stores 12 clamped to 10, while summing 4, 4
+    /// Set keeps the best single value once it reaches the step target; any other operation adds
+    /// val up. With a target of 10, Set ignores 7 and stores 12 clamped to 10, while summing 4, 4
     /// and 4 gives 10.
     /// </summary>
     public void ProcessValue(float val)
     {
-        if (info.valueOperation == ValueCheckOperation.Gte)
+        if (info.valueOperation == AchievementValueOperation.Set)
         {
             if (val >= currentStep.info.value)
             {

@@ -8,7 +8,7 @@ public class CamerasManager : MonoBehaviour {
     public static System.Action OnCameraViewChange;
     public static CamerasManager instance = null;
 
-    public FieldCamera gameCamera;
+    public GameCamera gameCamera;
     public FieldCamera trainCamera;
     public ZoomCamera zoomCamera;
 

@@ -1,0 +1,4 @@
+public enum AchievementState
+{
+    Disabled, InProgress, Completed, Taken
+}

@@ -1,0 +1,4 @@
+public enum CameraView
+{
+    Field = 0, Normal = Field, Train = 1
+}

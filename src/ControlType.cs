@@ -1,0 +1,4 @@
+public enum ControlType
+{
+    Buttons, DualsidedButtons, Joystick, Click, Swipe, TurnButtons, TurnClick
+}

@@ -1,0 +1,4 @@
+public enum DifficultyState
+{
+    Locked = 0, Disabled = Locked, Unlocked = 1
+}

@@ -1,0 +1,4 @@
+public enum DifficultyType
+{
+    Easy, Normal, Hard, Kids
+}

@@ -1,0 +1,4 @@
+public enum Direction
+{
+    None, North, East, South, West
+}

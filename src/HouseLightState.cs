@@ -1,0 +1,4 @@
+public enum HouseLightState
+{
+    Off, On, Random, StaticOff, StaticOn
+}

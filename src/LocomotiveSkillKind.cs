@@ -1,0 +1,4 @@
+public enum LocomotiveSkillKind
+{
+    None, Battery, Speed, Coins, Wagons, MatchCount, MatchCoins, KeysDelay
+}

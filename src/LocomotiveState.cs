@@ -1,0 +1,4 @@
+public enum LocomotiveState
+{
+    Locked = 0, Disabled = Locked, Unlocked = 1
+}

@@ -1,0 +1,4 @@
+public enum PuzzleItemSide
+{
+    Top, Right, Bottom, Left
+}

@@ -1,0 +1,4 @@
+public enum PuzzleItemSideKind
+{
+    Edge, Male, Female
+}

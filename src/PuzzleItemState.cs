@@ -1,0 +1,4 @@
+public enum PuzzleItemState
+{
+    Hidden, Shown, Placed
+}

@@ -1,0 +1,4 @@
+public enum SceneType
+{
+    Menu, Level, Depot, Puzzle, Achievements, About, BrilaTor, Papercraft
+}

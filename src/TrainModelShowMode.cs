@@ -1,0 +1,4 @@
+public enum TrainModelShowMode
+{
+    Normal, Add, Drop
+}

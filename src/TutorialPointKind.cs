@@ -1,0 +1,4 @@
+public enum TutorialPointKind
+{
+    Swipe, Match, Finish
+}

@@ -1,0 +1,4 @@
+public enum WindowButtonType
+{
+    Yes, No
+}

@@ -1,0 +1,4 @@
+public enum WindowKind
+{
+    Window, Dialog
+}

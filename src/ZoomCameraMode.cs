@@ -1,0 +1,4 @@
+public enum ZoomCameraMode
+{
+    Train, Wagon, Bonus
+}
