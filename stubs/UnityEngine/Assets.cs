@@ -9,6 +9,11 @@ namespace UnityEngine
         }
 
         public string text { get; private set; }
+
+        public override string ToString()
+        {
+            return text;
+        }
     }
 
     public class Sprite : Object

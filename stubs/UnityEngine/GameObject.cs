@@ -71,7 +71,7 @@ namespace UnityEngine
                         return false;
                     }
                 }
-                return true;
+                return inScene;
             }
         }
 

@@ -1,0 +1,42 @@
+// Shared by the tests: a fresh engine, an empty save folder and the game's data loaded as App.Start loads it.
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public abstract class GameTest : IDisposable
+{
+    protected GameTest()
+    {
+        Engine.Reset();
+        Application.persistentDataPath = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "traingame-tests");
+        Directory.CreateDirectory(Application.persistentDataPath);
+        PlayerPrefs.DeleteAll();
+        Settings.Init();
+        Localizing.Init();
+        Info.Init();
+        Profile.Init();
+    }
+
+    public virtual void Dispose()
+    {
+        Engine.Reset();
+    }
+
+    /// <summary>A prefab the code loads from Resources under path: built out of the scene, like an asset.</summary>
+    protected static GameObject Prefab(string path)
+    {
+        GameObject prefab = new GameObject(path.Substring(path.LastIndexOf('/') + 1), typeof(RectTransform));
+        Engine.SetAsset(path, prefab);
+        return prefab;
+    }
+
+    protected static T Add<T>(GameObject parent, string name) where T : Component
+    {
+        GameObject child = new GameObject(name, typeof(RectTransform));
+        child.transform.SetParent(parent.transform, false);
+        return child.GetComponent<T>() ?? child.AddComponent<T>();
+    }
+}
