@@ -19,10 +19,21 @@ public class HindiFontSwitcher : MonoBehaviour
 
 	private void Start() 
 	{
+		textField = GetComponent<Text>();
+		if (hindyFont == null) hindyFont = Resources.Load<Font>("Fonts/Hindi");
+		defaultFont = textField.font;
+		defaultSize = textField.fontSize;
+		defaultSpacing = textField.lineSpacing;
+		defaultMaxSize = textField.resizeTextMaxSize;
+
+		OnLanguageChange();
+
+		Localizing.OnLanguageChange += OnLanguageChange;
 	}
 
 	private void OnDestroy()
 	{
+		Localizing.OnLanguageChange -= OnLanguageChange;
 	}
 
 	private void OnLanguageChange()
