@@ -25,6 +25,7 @@ public class WindowsBackground : MonoBehaviour
 
 	private void Awake()
 	{
+		maxAlpha = image.color.a;
 		image.gameObject.SetActive (false);
 	}
 
