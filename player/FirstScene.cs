@@ -17,6 +17,7 @@ public static class FirstScene
         WindowsManager windows = Root(roots, "WindowsManager").AddComponent<WindowsManager>();
         windows.background = Child(windows.gameObject, "Background").AddComponent<WindowsBackground>();
         windows.background.image = Child(windows.background.gameObject, "Image").AddComponent<Image>();
+        windows.background.image.color = new Color(0f, 0f, 0f, 0.5f);
         windows.windowsLayer = Child(windows.gameObject, "Windows").transform;
         windows.dialogLayer = Child(windows.gameObject, "Dialogs").transform;
 
