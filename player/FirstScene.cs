@@ -20,13 +20,18 @@ public static class FirstScene
         windows.background.image.color = new Color(0f, 0f, 0f, 0.5f);
         windows.windowsLayer = Child(windows.gameObject, "Windows").transform;
         windows.dialogLayer = Child(windows.gameObject, "Dialogs").transform;
+        Child(windows.gameObject, "WindowsCamera").AddComponent<Camera>();
+        Child(windows.gameObject, "EventSystem").AddComponent<EventSystem>();
 
-        Root(roots, "EventSystem").AddComponent<EventSystem>();
         Root(roots, "SoundManager").AddComponent<SoundManager>();
         Root(roots, "TouchManager").AddComponent<TouchManager>();
-        Root(roots, "AdsManager").AddComponent<AdsManager>();
-        Root(roots, "PurchaseManager").AddComponent<PurchaseManager>();
-        Root(roots, "App").AddComponent<App>();
+        // App keeps its object across scene loads, and with it the managers that do not keep their own.
+        GameObject app = Root(roots, "App");
+        app.AddComponent<App>();
+        app.AddComponent<AdsManager>();
+        app.AddComponent<PurchaseManager>();
+        app.AddComponent<BrilaTor>().gameId = "traingame";
+        app.AddComponent<Papercraft>();
 
         foreach (GameObject root in roots)
         {

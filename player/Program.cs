@@ -16,6 +16,12 @@ public static class Program
             {
                 data = args[++i];
             }
+            else if (args[i] == "--catalog" && i + 1 < args.Length)
+            {
+                string server = args[++i].TrimEnd('/');
+                Settings.brilaTorUrl = server + new Uri(Settings.brilaTorUrl).AbsolutePath;
+                Settings.papercraftUrl = server + new Uri(Settings.papercraftUrl).AbsolutePath;
+            }
             else
             {
                 seconds = float.Parse(args[i], CultureInfo.InvariantCulture);

@@ -32,6 +32,12 @@ public class AdsManager : MonoBehaviour
 		if (!mHasPurchases)
 		{
 			PurchaseManager.OnPurchase += OnPurchase;
+			InitBanner();
+			ScenesManager.OnLoadComplete += OnLoadSceneComplete;
+			WindowsManager.OnWindowShow += OnWindowShow;
+			WindowsManager.OnWindowHide += OnWindowHide;
+			WindowsManager.OnAllWindowsHide += OnAllWindowsHide;
+			StartCoroutine(CheckBannerVisibilityLoop());
 		}
 	}
 
@@ -311,6 +317,7 @@ public class AdsManager : MonoBehaviour
 	{
 		if (mHasPurchases || interstitial != null)
 		{
+			if (OnInterstitialHide != null) OnInterstitialHide();
 			return;
 		}
 

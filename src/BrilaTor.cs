@@ -9,7 +9,6 @@ using UnityEngine;
 /// </summary>
 public class BrilaTor : MonoBehaviour
 {
-    private const string BRILATOR_URL = "https://games-catalog.example/catalog/catalog.json";
     private const string BRILATOR_PLAYERPREFS_KEY = "BrilaTor";
     private static BrilaTor instance;
 
@@ -82,7 +81,7 @@ public class BrilaTor : MonoBehaviour
 
     private IEnumerator LoadWeb()
     {
-        WWW www = new WWW(BRILATOR_URL);
+        WWW www = new WWW(Settings.brilaTorUrl);
 
         yield return www;
 

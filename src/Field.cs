@@ -245,7 +245,7 @@ public class Field : MonoBehaviour
 					if (pos == node)
 					{
 						found = false;
-						return Vector2.zero;
+						break;
 					}
 				}
 			}
@@ -472,7 +472,7 @@ public class Field : MonoBehaviour
 			// ns is 2.
 			int ns = (int)Mathf.Floor(Game.instance.score / Settings.dropPuzzleScore);
 
-			if (puzzleDropsCount < ns)
+			if (puzzleDropsCount < ns && Profile.difficultyType != DifficultyType.Kids)
 			{
 				PuzzleProfile puzzle = Profile.GetPuzzle(Profile.currentLevel.info.episodeId, Profile.difficultyType);
 

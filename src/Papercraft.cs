@@ -24,7 +24,6 @@ public class Papercraft : MonoBehaviour
 	public static event EventHandler OnLoadComplete;
 	public static event EventHandler OnLoadError;
 
-	private const string PAPERCRAFT_URL = "https://papercraft.example/papercraft/bravetrain/papercraft.json";
 	private const string PAPERCRAFT_PLAYERPREFS_KEY = "Papercraft";
 
 	private static Papercraft instance;
@@ -68,7 +67,7 @@ public class Papercraft : MonoBehaviour
 
 	private IEnumerator LoadWeb()
 	{
-		WWW www = new WWW(PAPERCRAFT_URL);
+		WWW www = new WWW(Settings.papercraftUrl);
 		yield return www;
 		
 		loadStarted = false;

@@ -6,6 +6,8 @@ public class Settings
 	public static string googlePlayUrl = "https://play.google.com/store/apps/details?id=com.example.BraveTrain";
 
 	public static string formUrl = "https://forms.example/feedback";
+	public static string brilaTorUrl = "https://games-catalog.example/catalog/catalog.json";
+	public static string papercraftUrl = "https://papercraft.example/papercraft/bravetrain/papercraft.json";
 
 	public static bool isShowResetButton = false;
 	public static bool isTestDrop = false;

@@ -209,18 +209,16 @@ public class Train : MonoBehaviour
                     path.AddPoint(new Vector2(entryPosition.x, Field.instance.model.height / 2.0f + 2));
                     break;
                 case Direction.East:
-                    // The horizontal cases also use model.height for the extents, so the path runs
-                    // along height-based edges.
-                    path.AddPoint(new Vector2(-Field.instance.model.height / 2.0f - t, entryPosition.y));
-                    path.AddPoint(new Vector2(Field.instance.model.height / 2.0f + 2, entryPosition.y));
+                    path.AddPoint(new Vector2(-Field.instance.model.width / 2.0f - t, entryPosition.y));
+                    path.AddPoint(new Vector2(Field.instance.model.width / 2.0f + 2, entryPosition.y));
                     break;
                 case Direction.South:
                     path.AddPoint(new Vector2(entryPosition.x, Field.instance.model.height / 2.0f + t));
                     path.AddPoint(new Vector2(entryPosition.x, -Field.instance.model.height / 2.0f - 2));
                     break;
                 case Direction.West:
-                    path.AddPoint(new Vector2(Field.instance.model.height / 2.0f + t, entryPosition.y));
-                    path.AddPoint(new Vector2(-Field.instance.model.height / 2.0f - 2, entryPosition.y));
+                    path.AddPoint(new Vector2(Field.instance.model.width / 2.0f + t, entryPosition.y));
+                    path.AddPoint(new Vector2(-Field.instance.model.width / 2.0f - 2, entryPosition.y));
                     break;
                 default:
                     break;
@@ -724,9 +722,9 @@ public class Train : MonoBehaviour
                             countSameKind++;
                         }
                     }
-                    // Equality rather than a greater-or-equal check: the cap fires exactly when
-                    // the active count reaches maxWagonsCount, and each cleared wagon scores 1.
-                    if (countSameKind == maxWagonsCount)
+                    // The cap fires once the active count reaches maxWagonsCount (or has passed it
+                    // through pick-ups between checks), and each cleared wagon scores 1.
+                    if (countSameKind >= maxWagonsCount)
                     {
                         // Максимальное количество вагонов набралось
                         // Скрывем все

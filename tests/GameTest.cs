@@ -11,9 +11,10 @@ public abstract class GameTest : IDisposable
     protected GameTest()
     {
         Engine.Reset();
-        Application.persistentDataPath = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "traingame-tests");
+        Application.persistentDataPath = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "traingame-tests-" + System.Environment.ProcessId);
         Directory.CreateDirectory(Application.persistentDataPath);
         PlayerPrefs.DeleteAll();
+        Settings.brilaTorUrl = Settings.papercraftUrl = "http://127.0.0.1:9/";
         Settings.Init();
         Localizing.Init();
         Info.Init();

@@ -31,12 +31,17 @@ namespace UnityEngine
         {
             Time.Advance(frameTime);
             pastEndOfFrame = false;
-            foreach (MonoBehaviour b in Running())
+            // Like Unity, behaviours created by another's Start also start before this frame's Updates.
+            for (bool starting = true; starting; )
             {
-                if (!b.started && b.isActiveAndEnabled)
+                starting = false;
+                foreach (MonoBehaviour b in Running())
                 {
-                    b.started = true;
-                    Messages.Call(b, "Start");
+                    if (!b.started && b.isActiveAndEnabled)
+                    {
+                        b.started = starting = true;
+                        Messages.Call(b, "Start");
+                    }
                 }
             }
             Broadcast("Update");
