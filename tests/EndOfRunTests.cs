@@ -7,12 +7,6 @@ using Xunit;
 
 public abstract class EndRunTest : GameTest
 {
-    public override void Dispose()
-    {
-        base.Dispose();
-        CamerasManager.cameraView = CameraView.Field;
-    }
-
     // Each unset component or GameObject field gets a child holding one, as the prefab would.
     protected static T Fill<T>(T c) where T : Component
     {

@@ -1,6 +1,8 @@
 // Shared by the tests: a fresh engine, an empty save folder and the game's data loaded as App.Start loads it.
 using System;
 using System.IO;
+using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -8,9 +10,20 @@ using Xunit;
 
 public abstract class GameTest : IDisposable
 {
+    /// <summary>The game's static state as a new launch finds it, put back before each test.</summary>
+    private static readonly (FieldInfo field, object value)[] launchState = typeof(App).Assembly.GetTypes()
+        .Where(t => !t.ContainsGenericParameters)
+        .SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+        .Where(f => !f.IsLiteral && !f.IsInitOnly)
+        .Select(f => (f, f.GetValue(null))).ToArray();
+
     protected GameTest()
     {
         Engine.Reset();
+        foreach ((FieldInfo field, object value) in launchState)
+        {
+            field.SetValue(null, value);
+        }
         Application.persistentDataPath = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "traingame-tests-" + System.Environment.ProcessId);
         Directory.CreateDirectory(Application.persistentDataPath);
         PlayerPrefs.DeleteAll();

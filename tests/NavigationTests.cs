@@ -13,13 +13,11 @@ public class NavigationTests : GameTest
     public NavigationTests()
     {
         Console.SetOut(log);
-        Profile.reviewShown = false;
     }
 
     public override void Dispose()
     {
         base.Dispose();
-        Profile.reviewShown = false;
         Console.SetOut(stdout);
         Console.Write(log);
     }

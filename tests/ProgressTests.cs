@@ -18,12 +18,6 @@ public class ProgressTests : GameTest
         type.GetField(field, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, value);
     }
 
-    public override void Dispose()
-    {
-        base.Dispose();
-        Localizing.currentLanguage = "en";
-    }
-
     static void Windows()
     {
         GameObject go = new GameObject("WindowsManager", typeof(RectTransform));
@@ -256,6 +250,5 @@ public class ProgressTests : GameTest
         Fresh(typeof(SoundManager), "mSoundEnabled", true);
         Scene<SoundManager>("SoundManager");
         Assert.False(SoundManager.musicEnabled || SoundManager.soundEnabled);
-        SoundManager.musicEnabled = SoundManager.soundEnabled = true;
     }
 }

@@ -8,18 +8,6 @@ using Xunit;
 
 public class SteeringTests : GameTest
 {
-    // A window left open by an earlier test keeps this static set; taps are ignored while it is.
-    public SteeringTests()
-    {
-        typeof(WindowsManager).GetField("mShown", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
-    }
-
-    public override void Dispose()
-    {
-        CamerasManager.cameraView = CameraView.Field;
-        base.Dispose();
-    }
-
     // The way the train's path now runs past its last corner.
     static Direction Heading()
     {

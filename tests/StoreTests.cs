@@ -186,7 +186,6 @@ public class StoreTests : GameTest
     [Fact]
     public void SignInReportsRecordsAndAchievementsAndEnablesTheLeaderboardButton()
     {
-        SocialManager.isAuthenticated = false;
         PlayGamesPlatform.reportedScores.Clear();
         PlayGamesPlatform.reportedProgress.Clear();
         Profile.SetRecord(DifficultyType.Normal, 700);
