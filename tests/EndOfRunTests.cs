@@ -7,21 +7,6 @@ using Xunit;
 
 public abstract class EndRunTest : GameTest
 {
-    // Each unset component or GameObject field gets a child holding one, as the prefab would.
-    protected static T Fill<T>(T c) where T : Component
-    {
-        foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
-        {
-            Type t = f.FieldType;
-            if (f.GetValue(c) != null || f.IsDefined(typeof(HideInInspector)) || t != typeof(GameObject) && !typeof(Component).IsAssignableFrom(t)) continue;
-            GameObject child = new GameObject(f.Name, typeof(RectTransform));
-            child.transform.SetParent(c.transform, false);
-            if (t == typeof(ClickHand) || t == typeof(DemoHand)) { child.AddComponent<CanvasGroup>(); Fill(child.AddComponent<DemoHand>()); }
-            f.SetValue(c, t == typeof(GameObject) ? child : typeof(Transform).IsAssignableFrom(t) ? child.transform : child.GetComponent(t) ?? child.AddComponent(t));
-        }
-        return c;
-    }
-
     protected static T Asset<T>(string path) where T : Component { return Fill(Prefab(path).AddComponent<T>()); }
 }
 

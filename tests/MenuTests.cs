@@ -7,24 +7,6 @@ using Xunit;
 // Shared by MenuTests and DepotPuzzleTests: prefabs built the way the screens' prefabs hold their parts.
 public abstract class ScreenTest : GameTest
 {
-    // Gives every unset serialized object field of c a child holding it; a back-reference gets the owner.
-    protected static T Fill<T>(T c, Component owner = null, int depth = 3) where T : Component
-    {
-        foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
-        {
-            System.Type t = f.FieldType;
-            if (t.IsArray && f.GetValue(c) == null) f.SetValue(c, System.Array.CreateInstance(t.GetElementType(), 0));
-            if (f.GetValue(c) != null || f.IsDefined(typeof(HideInInspector)) || t.IsAbstract || !(t == typeof(GameObject) || t.IsSubclassOf(typeof(Component)))) continue;
-            if (owner != null && t.IsInstanceOfType(owner)) { f.SetValue(c, owner); continue; }
-            GameObject go = new GameObject(f.Name, typeof(RectTransform));
-            go.transform.SetParent(c.transform, false);
-            object v = t == typeof(GameObject) ? go : (object)(go.GetComponent(t) ?? go.AddComponent(t));
-            f.SetValue(c, v);
-            if (v is MonoBehaviour mb && depth > 0) Fill(mb, c, depth - 1);
-        }
-        return c;
-    }
-
     protected static T Part<T>(GameObject parent, string name = null) where T : Component
     {
         return Fill(Add<T>(parent, name ?? typeof(T).Name));

@@ -22,20 +22,6 @@ public class NavigationTests : GameTest
         Console.Write(log);
     }
 
-    // Each unset component or GameObject field gets a child holding one, as the prefab would.
-    static T Fill<T>(T c) where T : Component
-    {
-        foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
-        {
-            Type t = f.FieldType;
-            if (f.GetValue(c) != null || f.IsDefined(typeof(HideInInspector)) || t != typeof(GameObject) && !typeof(Component).IsAssignableFrom(t)) continue;
-            GameObject child = new GameObject(f.Name, typeof(RectTransform));
-            child.transform.SetParent(c.transform, false);
-            f.SetValue(c, t == typeof(GameObject) ? child : typeof(Transform).IsAssignableFrom(t) ? child.transform : child.AddComponent(t));
-        }
-        return c;
-    }
-
     static T Asset<T>(string window) where T : Component
     {
         return Fill(Prefab("UI/Windows/" + window).AddComponent<T>());
