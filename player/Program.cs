@@ -31,8 +31,11 @@ public static class Program
         Application.persistentDataPath = data;
         Debug.Log("Player: save folder " + data + ", running " + seconds + " s");
 
+        ScenesManager.OnLoadComplete += () => Debug.Log("Player: scene " + ScenesManager.currentScene + " shown");
         FirstScene.Create();
-        Engine.Run(seconds);
+        Engine.Step();
+        Debug.Log("Player: App started: language " + Localizing.currentLanguage + ", " + Info.levels.Count + " levels, profile run " + Profile.runsToReview + ", score " + Profile.score + ", tutorial done " + Profile.isTutorialComplete);
+        Engine.Run(seconds - Engine.frameTime);
         Debug.Log("Player: stopped at " + Time.time.ToString("0.00", CultureInfo.InvariantCulture) + " s, frame " + Time.frameCount);
         return 0;
     }
