@@ -10,6 +10,8 @@ public class DayNightController : MonoBehaviour
 	public event EventHandler OnNightAlarm;
 	public event EventHandler OnNightCome;
 	
+	public Light sunLight;
+	
 	float lightIntencity;
 	float lightFactor;
 	
@@ -25,6 +27,7 @@ public class DayNightController : MonoBehaviour
 	void Start ()
     {
     	lightFactor = 1;
+    	if (sunLight != null) lightIntencity = sunLight.intensity;
     	
     	// A zero day duration starts the game at night instead.
     	if(Profile.difficulty.dayDuration > 0)
@@ -46,6 +49,7 @@ public class DayNightController : MonoBehaviour
     void SetDay()
     {
 		LightOn();
+		SetTrainLights(false);
         
 		// With no night duration, day is never followed by night, so the cycle stays on day.
 		if(Profile.difficulty.nightDuration > 0)
@@ -67,6 +71,7 @@ public class DayNightController : MonoBehaviour
     void SetNight()
     {    	
 		LightOff();
+		SetTrainLights(true);
         
 		// Day is rescheduled only when days exist; with dayDuration at zero, night lasts for good.
 		if(Profile.difficulty.dayDuration > 0)
@@ -107,6 +112,16 @@ public class DayNightController : MonoBehaviour
 
 	private void LightTweenUpdate()
 	{
+		if (sunLight != null) sunLight.intensity = lightIntencity * lightFactor;
+	}
+	
+	private void SetTrainLights(bool on)
+	{
+		if (Train.instance == null) return;
+		foreach (TrainItem item in Train.instance.items)
+		{
+			if (on) item.model.LightOn(); else item.model.LightOff();
+		}
 	}
 	
 	

@@ -70,7 +70,7 @@ public static class LevelScene
         game.field.bonusDropPrefabs = bonusDrops;
         game.train = Add<Train>(root, "Train");
         level.game = game;
-        Add<DayNightController>(root, "DayNight");
+        Add<DayNightController>(root, "DayNight").sunLight = Add<Light>(root, "Sun");
         CamerasManager cams = Add<CamerasManager>(root, "Cameras");
         cams.gameCamera = Cam<GameCamera>(cams.gameObject, "GameCamera");
         cams.trainCamera = Cam<TrainCamera>(cams.gameObject, "TrainCamera");
@@ -201,7 +201,8 @@ public static class LevelScene
         GameObject body = Obj(root, "Model", tag);
         TrainModel model = body.AddComponent<TrainModel>();
         model.kind = kind;
-        model.lights = new Light[0];
+        model.lights = kind == TrainKind.Train && !drop ? new[] { Add<Light>(body, "Headlight") } : new Light[0];
+        if (model.lights.Length > 0) model.lights[0].intensity = 2f;
         body.AddComponent<Collider>().isTrigger = true;
         body.AddComponent<Rigidbody>().isKinematic = true;
         model.shadow = Shadow(root, body.transform);

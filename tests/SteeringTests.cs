@@ -150,10 +150,14 @@ public class SteeringTests : GameTest
             Assert.False(Field.instance.CanMoveToNode(t.mapNode));
         }
         Assert.NotEqual(Field.instance.traps[0].mapNode, Field.instance.traps[1].mapNode);
-        Engine.Run(4f);
+        Engine.Run(1f);
+        Light sun = DayNightController.instance.sunLight, headlight = Train.instance.firstItem.model.lights[0];
+        Assert.True(sun.intensity == 0f && headlight.gameObject.activeSelf && headlight.intensity == 2f);
+        Engine.Run(3f);
         Assert.All(Field.instance.traps, t => Assert.False(((TubeTrap)t).tubeAnimator.GetBool("Show")));
         Engine.Run(4.2f);
         Assert.All(Field.instance.traps, t => Assert.False(t.gameObject.activeSelf || ((TubeTrap)t).tubeCollider.enabled));
+        Assert.True(sun.intensity == 1f && headlight.intensity == 0f && !headlight.gameObject.activeSelf);
         Assert.Equal(2, alarms);
     }
 
