@@ -2,6 +2,7 @@
 using System;
 using System.Globalization;
 using System.IO;
+using System.Threading;
 using UnityEngine;
 
 public static class Program
@@ -32,10 +33,21 @@ public static class Program
         Debug.Log("Player: save folder " + data + ", running " + seconds + " s");
 
         ScenesManager.OnLoadComplete += () => Debug.Log("Player: scene " + ScenesManager.currentScene + " shown");
+        BrilaTor.OnLoadComplete += () => Debug.Log("Player: BrilaTor catalog loaded, " + BrilaTor.descriptions.Count + " games");
+        BrilaTor.OnLoadError += () => Debug.Log("Player: BrilaTor catalog could not load from " + Settings.brilaTorUrl);
+        Papercraft.OnLoadComplete += () => Debug.Log("Player: Papercraft catalog loaded, " + Papercraft.descriptions.Count + " models");
+        Papercraft.OnLoadError += () => Debug.Log("Player: Papercraft catalog could not load from " + Settings.papercraftUrl);
+        System.Diagnostics.Stopwatch clock = System.Diagnostics.Stopwatch.StartNew();
         FirstScene.Create();
         Engine.Step();
         Debug.Log("Player: App started: language " + Localizing.currentLanguage + ", " + Info.levels.Count + " levels, profile run " + Profile.runsToReview + ", score " + Profile.score + ", tutorial done " + Profile.isTutorialComplete);
-        Engine.Run(seconds - Engine.frameTime);
+        // Frames are held to real time, so the run's seconds are the user's and downloads have that time.
+        for (int frame = 2; !Engine.quit && frame * Engine.frameTime < seconds + Engine.frameTime / 2; frame++)
+        {
+            Engine.Step();
+            int ahead = (int)(frame * Engine.frameTime * 1000 - clock.ElapsedMilliseconds);
+            if (ahead > 0) Thread.Sleep(ahead);
+        }
         Debug.Log("Player: stopped at " + Time.time.ToString("0.00", CultureInfo.InvariantCulture) + " s, frame " + Time.frameCount);
         return 0;
     }
