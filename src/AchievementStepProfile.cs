@@ -1,5 +1,6 @@
 using UnityEngine;
 using SimpleJSON;
+using System.Globalization;
 
 /// <summary>
 /// One step of an achievement: a value that climbs to info.value, and a state moving from Disabled
@@ -97,9 +98,9 @@ public class AchievementStepProfile
         string outputStr = "{";
         outputStr += "\"idx\":" + index + ",";
         outputStr += "\"s\":" + (int)mState + ",";
-        // Written with the current culture's float formatting; a comma decimal separator would
-        // produce invalid JSON.
-        outputStr += "\"v\":" + mValue;
+        // Written with the invariant culture's float formatting, so a comma decimal separator
+        // cannot produce invalid JSON.
+        outputStr += "\"v\":" + mValue.ToString(CultureInfo.InvariantCulture);
         outputStr += "}";
 
         return outputStr;

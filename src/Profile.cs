@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using SimpleJSON;
+using System.Globalization;
 
 
 
@@ -903,9 +904,9 @@ public class Profile
 		src += "\"lc\":" + mSelectedLocomotiveId + ",";
 		src += "\"di\":" + (int)mDifficultyType + ",";
 		src += "\"cm\":" + (int)mCameraMode + ",";
-		// The float is concatenated with the current culture, so a locale using a decimal comma
-		// would write a comma into the JSON.
-		src += "\"cz\":" + mCameraZoom + ",";
+		// The float is written with the invariant culture, so a locale using a decimal comma
+		// writes no comma into the JSON.
+		src += "\"cz\":" + mCameraZoom.ToString(CultureInfo.InvariantCulture) + ",";
 		src += "\"ct\":" + (int)mControlType + ",";
 		src += "\"hnt\":[";
 		for (int i = 0; i < shownHints.Count; i++)

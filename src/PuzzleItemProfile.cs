@@ -1,5 +1,6 @@
 using UnityEngine;
 using SimpleJSON;
+using System.Globalization;
 
 
 
@@ -129,9 +130,9 @@ public class PuzzleItemProfile
 		src += "\"r\":" + row + ",";
 		src += "\"s\":" + (int)mState + ",";
 		src += "\"d\":" + (mAlreadyDisplayed ? 1 : 0) + ",";
-		// Floats are written with the current culture, as in Profile, so the decimal separator
-		// depends on locale.
-		src += "\"p\":" + "{\"x\":" + mPosition.x + ",\"y\":" + mPosition.y + ",\"z\":" + mPosition.z + "},";
+		// Floats are written with the invariant culture, as in Profile, so the decimal separator
+		// does not depend on locale.
+		src += "\"p\":" + "{\"x\":" + mPosition.x.ToString(CultureInfo.InvariantCulture) + ",\"y\":" + mPosition.y.ToString(CultureInfo.InvariantCulture) + ",\"z\":" + mPosition.z.ToString(CultureInfo.InvariantCulture) + "},";
 		src += "\"sid\":[";
 		for (int i = 0; i < sideKinds.Length; i++)
 		{

@@ -103,6 +103,30 @@ public class ProgressTests : GameTest
     }
 
     [Fact]
+    public void FractionsSavedUnderADecimalCommaLocaleReadBack()
+    {
+        System.Globalization.CultureInfo culture = System.Globalization.CultureInfo.CurrentCulture;
+        System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+        try
+        {
+            Profile.cameraZoom = 0.25f;
+            Profile.controlType = ControlType.Joystick;
+            Profile.puzzles[0].items[1].position = new Vector3(1.5f, 2.25f, 0f);
+            Profile.ProcessAchievementValue(AchievementType.Locomotive1, 2.5f);
+
+            Profile.Init();
+            Assert.Equal(0.25f, Profile.cameraZoom);
+            Assert.Equal(ControlType.Joystick, Profile.controlType);
+            Assert.Equal(new Vector3(1.5f, 2.25f, 0f), Profile.puzzles[0].items[1].position);
+            Assert.Equal(2.5f, Profile.GetAchievementByType(AchievementType.Locomotive1).steps[0].value);
+        }
+        finally
+        {
+            System.Globalization.CultureInfo.CurrentCulture = culture;
+        }
+    }
+
+    [Fact]
     public void LanguageIsRestoredSwitchedFromThePopupAndEveryListenerFollows()
     {
         PlayerPrefs.SetString("Language", "hi");
