@@ -10,10 +10,12 @@ public class Gate : MonoBehaviour
 	public string 					closeSoundFX = string.Empty;
 
 	/// <summary>
-	/// True from opening until 1 s after closing; opened follows the animator state.
+	/// True from opening until 1 s after closing; open follows the "Open" animator bool and opened
+	/// the "Opened" one.
 	/// </summary>
 	public bool isOpened { get; private set; }
 
+	private bool 					open;
 	private bool 					opened;
 	private Animator 				gateAnimator;
 	private Collider[] 				colliders;
@@ -98,12 +100,12 @@ public class Gate : MonoBehaviour
 			roadSign.Show();
 		}
 		
-		if (opened)
+		if (open)
 		{
 			return;
 		}
 		
-		opened = true;
+		open = true;
 
 		isOpened = true;
 
@@ -127,12 +129,12 @@ public class Gate : MonoBehaviour
 			roadSign.Hide();
 		}
 
-		if (!opened)
+		if (!open)
 		{
 			return;
 		}
 		
-		opened = false;
+		open = false;
 
 		gateAnimator.SetBool("Open", false);
 

@@ -214,4 +214,22 @@ public class LevelTests : GameTest
         for (int k = 0; k < 10; k++) Field.instance.SendMessage("DropCoin");
         Assert.Equal(10, Field.instance.bonusDrops.Count);
     }
+
+    [Fact]
+    public void AKeyTakenWhileTheTrainStillPassesItsEntryGateOpensThatGateAndItsCloseShutsIt()
+    {
+        LevelScene.Parts p = LevelScene.Build();
+        Engine.Run(3.5f);
+        Take(p, BonusKind.Key);
+        LevelScene.Hit(LevelScene.Loco, p.gates[0].gateExit);
+        Engine.Run(2f);
+        p = LevelScene.Opened();
+        Animator animator = p.model.GetGateEnter(Game.storedGateId).gate.GetComponent<Animator>();
+        Assert.True(animator.GetBool("Opened"));
+        Take(p, BonusKind.Key, "KeyBonus");
+        Assert.True(animator.GetBool("Open"));
+        p.model.CloseGates();
+        Assert.False(animator.GetBool("Open"));
+    }
+
 }
