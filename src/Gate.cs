@@ -108,6 +108,7 @@ public class Gate : MonoBehaviour
 		open = true;
 
 		isOpened = true;
+		CancelInvoke("CloseComplete");
 
 		gateAnimator.SetBool("Open", true);
 

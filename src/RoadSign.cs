@@ -75,9 +75,12 @@ public class RoadSign : MonoBehaviour
 
 	public void Show()
 	{
-		// Stops a running countdown so a repeated Show restarts the timer instead of ticking twice
-		// per second.
+		// Stops a running countdown and blinking so a repeated Show restarts the timer instead of
+		// ticking twice per second, and stops a running hide so it cannot collapse the sign again.
 		CancelInvoke("Tick");
+		StopBlink();
+		transform.DOKill();
+		plate.DOKill();
 		
 		// Animates only if the plate is not already full size, so showing an open sign just
 		// refreshes labels and timer.

@@ -232,4 +232,21 @@ public class LevelTests : GameTest
         Assert.False(animator.GetBool("Open"));
     }
 
+    [Fact]
+    public void GatesReopenedWithinASecondOfClosingStandOpenWithTheirSignCountingDown()
+    {
+        LevelScene.Parts p = LevelScene.Build();
+        Engine.Run(3.5f);
+        Take(p, BonusKind.Key);
+        Engine.Run(1f);
+        p.model.CloseGates();
+        Engine.Run(0.2f);
+        Take(p, BonusKind.Key);
+        Engine.Run(1.5f);
+        RoadSign sign = p.gates[0].roadSign;
+        Assert.True(p.gates[0].isOpened);
+        Assert.True(sign.plate.gameObject.activeSelf);
+        Assert.Equal(1f, sign.transform.localScale.y);
+        Assert.Equal("19", sign.timerLabel.text);
+    }
 }

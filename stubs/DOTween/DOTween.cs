@@ -1,4 +1,4 @@
-// Stand-in for DOTween's DOTween class: creates tweens and advances them from UnityEngine.Engine's frame loop.
+// Stand-in for DOTween's DOTween class: creates tweens, kills them by target and advances them from UnityEngine.Engine's frame loop.
 using System;
 using System.Collections.Generic;
 using DG.Tweening.Core;
@@ -44,6 +44,16 @@ namespace DG.Tweening
         public static Tweener To(DOGetter<float> getter, DOSetter<float> setter, float endValue, float duration)
         {
             return Make(null, getter, setter, endValue, duration, (a, b, t) => a + (b - a) * t);
+        }
+
+        public static int Kill(object targetOrId, bool complete = false)
+        {
+            Tweener[] found = tweens.FindAll(t => t.target == targetOrId).ToArray();
+            foreach (Tweener tween in found)
+            {
+                tween.Kill(complete);
+            }
+            return found.Length;
         }
 
         internal static Tweener Make<T>(object target, DOGetter<T> getter, DOSetter<T> setter, T endValue, float duration, Func<T, T, float, T> lerp)

@@ -1,4 +1,4 @@
-// Stand-in for DOTween's shortcut extensions on Transform, Camera, Image, CanvasGroup and AudioSource.
+// Stand-in for DOTween's shortcut extensions on Transform, Camera, Image, CanvasGroup and AudioSource, and DOKill.
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -6,6 +6,11 @@ namespace DG.Tweening
 {
     public static class ShortcutExtensions
     {
+        public static int DOKill(this Component target, bool complete = false)
+        {
+            return DOTween.Kill(target, complete);
+        }
+
         public static Tweener DOMove(this Transform target, Vector3 endValue, float duration)
         {
             return Vector(target, () => target.position, x => target.position = x, endValue, duration);

@@ -5,7 +5,7 @@ namespace DG.Tweening
 {
     public class Tweener
     {
-        private readonly object target;
+        internal readonly object target;
         private readonly float duration;
         private readonly Action startup;
         private readonly Action<float> apply;
