@@ -23,7 +23,7 @@ public class Path
 	#region Getting Info from Path
 	/// <summary>
 	/// Vertical and horizontal segments need an exact match, while sloped ones allow 0.01 in y.
-	/// Only sloped segments test the infinite line and ignore the segment's bounds.
+	/// Every segment is tested within its bounds.
 	/// </summary>
 	private bool IsBetween(Vector2 pt, Vector2 pt1, Vector2 pt2)
 	{
@@ -46,7 +46,7 @@ public class Path
 			float k = (pt2.y - pt1.y) / (pt2.x - pt1.x);
 			float y = k * pt.x + pt2.y - k * pt2.x;
 
-			if (Mathf.Abs(pt.y - y) <= 0.01f)
+			if (Mathf.Abs(pt.y - y) <= 0.01f && pt.x >= Mathf.Min(pt1.x, pt2.x) && pt.x <= Mathf.Max(pt1.x, pt2.x))
 			{
 				return true;
 			}
