@@ -601,8 +601,8 @@ public class Train : MonoBehaviour
             bool hasShown = true;
             for (int k = 2; k < items.Count; k++)
             {
-                item = items[k];
-                if (item.isAccelerate || !item.isShown)
+                TrainItem wagon = items[k];
+                if (wagon.isAccelerate || !wagon.isShown)
                 {
                     hasShown = false;
                     break;
