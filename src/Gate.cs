@@ -76,6 +76,7 @@ public class Gate : MonoBehaviour
 		if (state)
 		{
 			isOpened = true;
+			CancelInvoke("CloseComplete");
 		}
 		else
 		{
