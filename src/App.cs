@@ -16,6 +16,7 @@ public class App : MonoBehaviour
         else
         {
             DestroyImmediate(gameObject);
+            return;
         }
 
         Application.targetFrameRate = 60;

@@ -17,5 +17,12 @@ public class StartupTests : GameTest
         Engine.Run(3f);
         Assert.Equal(SceneType.Menu, ScenesManager.currentScene);
         Assert.NotNull(GameObject.Find("Menu"));
+
+        // The first scene loaded again: its App copy goes and leaves the shown scene alone.
+        ScenesManager.ShowScene(SceneType.About);
+        Engine.Run(3f);
+        new GameObject("App").AddComponent<App>();
+        Engine.Run(3f);
+        Assert.Equal(SceneType.About, ScenesManager.currentScene);
     }
 }
