@@ -193,7 +193,8 @@ public class SoundManager : MonoBehaviour {
 		musicClip = musicRequest.asset as AudioClip;
 		musicAudioSource.clip = musicClip;
 		// A fresh load starts at full volume with no fade-in.
-		musicAudioSource.volume = 1;
+		volume = 1;
+		musicAudioSource.volume = volume;
 		musicAudioSource.Play ();
 	}
 
