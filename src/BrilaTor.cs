@@ -40,11 +40,16 @@ public class BrilaTor : MonoBehaviour
     public static bool isNew { get; private set; }
     public static void SetShown()
     {
+        if (isNew)
+        {
+            PlayerPrefs.SetInt(BRILATOR_PLAYERPREFS_KEY, revision);
+        }
         isNew = false;
     }
 
     private bool loadStarted;
     private int storedRevision;
+    private static int revision;
 
     private void Start()
     {
@@ -113,15 +118,11 @@ public class BrilaTor : MonoBehaviour
     {
         JSONNode jsonData = JSON.Parse(text);
 
-        int revision = jsonData["revision"].AsInt;
+        revision = jsonData["revision"].AsInt;
 
-        // Any difference counts as new, including a lower revision. SetShown only clears the
-        // in-memory flag.
+        // Any difference counts as new, including a lower revision. SetShown saves the revision
+        // as seen, so a list never shown is still new on the next launch.
         isNew = !(revision == storedRevision);
-
-        // The new revision is saved at once, so on the next launch isNew compares against this
-        // revision even if the list was never shown.
-        PlayerPrefs.SetInt(BRILATOR_PLAYERPREFS_KEY, revision);
 
         // Each successful load replaces the whole list. A missing "games" array gives Count 0 and
         // leaves the list empty.

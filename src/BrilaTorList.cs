@@ -109,6 +109,7 @@ public class BrilaTorList : MonoBehaviour {
 		// Reuses already loaded descriptions; otherwise it subscribes and starts a load that can
 		// be retried after an error.
 		if (BrilaTor.isLoaded) {
+			BrilaTor.SetShown ();
 			CreateItems ();
 		} else {
 			loadingIndicator.SetActive (true);

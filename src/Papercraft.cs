@@ -34,9 +34,11 @@ public class Papercraft : MonoBehaviour
 
 	private bool loadStarted = false;
 	private int storedRevision;
+	private static int revision;
 
 	public static void SetShown()
 	{
+		if(isNew) PlayerPrefs.SetInt(PAPERCRAFT_PLAYERPREFS_KEY, revision);
 		isNew = false;
 	}
 
@@ -94,9 +96,8 @@ public class Papercraft : MonoBehaviour
 	{
 		JSONNode node = JSON.Parse(text);
 
-		int revision = node["revision"].AsInt;
+		revision = node["revision"].AsInt;
 		isNew = revision != storedRevision;
-		PlayerPrefs.SetInt(PAPERCRAFT_PLAYERPREFS_KEY, revision);
 
 		descriptions = new List<ModelDescription>();
 		for(int i = 0; i < node["models"].Count; i++)

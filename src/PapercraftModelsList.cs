@@ -24,6 +24,7 @@ public class PapercraftModelsList : MonoBehaviour
 
         if (Papercraft.isLoaded)
         {
+            Papercraft.SetShown();
             CreateItems();
         }
         else
