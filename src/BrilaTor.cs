@@ -112,6 +112,8 @@ public class BrilaTor : MonoBehaviour
                 OnLoadError();
             }
         }
+
+        www.Dispose();
     }
 
     private void ParseJSON(string text)

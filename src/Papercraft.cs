@@ -90,6 +90,7 @@ public class Papercraft : MonoBehaviour
 				OnLoadError();
 			}
 		}
+		www.Dispose();
 	}
 
 	private void ParseJSON(string text)
