@@ -20,6 +20,11 @@ public class AWGameItem : MonoBehaviour {
 	[HideInInspector]
 	public BrilaTor.GameDescription gameDescription;
 
+	private WWW imageWww;
+	private WWW iconWww;
+	private Texture2D imageTexture;
+	private Texture2D iconTexture;
+
 	void Start() {
 
 		StartCoroutine (LoadImage ());
@@ -31,6 +36,12 @@ public class AWGameItem : MonoBehaviour {
 
 	void OnDestroy() {
 		Localizing.OnLanguageChange -= OnLanguageChange;
+
+		// Releases a download cut short by leaving the list, and the images made for this card.
+		if (imageWww != null) imageWww.Dispose ();
+		if (iconWww != null) iconWww.Dispose ();
+		if (imageTexture != null) Destroy (imageTexture);
+		if (iconTexture != null) Destroy (iconTexture);
 	}
 
 	void OnLanguageChange() {
@@ -43,7 +54,7 @@ public class AWGameItem : MonoBehaviour {
 
 	IEnumerator LoadImage() {
 
-		WWW www = new WWW(gameDescription.image.url);
+		WWW www = imageWww = new WWW(gameDescription.image.url);
 		while (!www.isDone) {
 			imageLoadingIndicator.progress = www.progress;
 			yield return null;
@@ -51,7 +62,7 @@ public class AWGameItem : MonoBehaviour {
 		if (www.error == null) {
 			// The initial size only matters until LoadImage replaces it with the decoded image's
 			// own size.
-			Texture2D texture = new Texture2D(gameDescription.image.width, gameDescription.image.height);
+			Texture2D texture = imageTexture = new Texture2D(gameDescription.image.width, gameDescription.image.height);
 			texture.filterMode = FilterMode.Point;
 			bool success = texture.LoadImage(www.bytes);
 			// On a network or decode failure the loading indicator stays visible and the image
@@ -60,27 +71,33 @@ public class AWGameItem : MonoBehaviour {
 				imageLoadingIndicator.gameObject.SetActive(false);
 				image.color = Color.white;
 				image.sprite = Sprite.Create(texture, new Rect(0f, 0f, texture.width, texture.height), Vector2.one * 0.5f);
+			} else {
+				Destroy (texture);
 			}
 		}
+		www.Dispose ();
 	}
 
 	IEnumerator LoadIcon() {
 
-		WWW www = new WWW(gameDescription.icon.url);
+		WWW www = iconWww = new WWW(gameDescription.icon.url);
 		while (!www.isDone) {
 			iconLoadingIndicator.progress = www.progress;
 			yield return null;
 		}
 		if (www.error == null) {
-			Texture2D texture = new Texture2D(gameDescription.icon.width, gameDescription.icon.height);
+			Texture2D texture = iconTexture = new Texture2D(gameDescription.icon.width, gameDescription.icon.height);
 			texture.filterMode = FilterMode.Point;
 			bool success = texture.LoadImage(www.bytes);
 			if (success) {
 				iconLoadingIndicator.gameObject.SetActive(false);
 				icon.color = Color.white;
 				icon.sprite = Sprite.Create(texture, new Rect(0f, 0f, texture.width, texture.height), Vector2.one * 0.5f);
+			} else {
+				Destroy (texture);
 			}
 		}
+		www.Dispose ();
 	}
 
 	public void OnButtonClick() {

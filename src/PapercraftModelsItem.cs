@@ -18,6 +18,9 @@ public class PapercraftModelsItem : MonoBehaviour
     /// </summary>
     [HideInInspector] public Papercraft.ModelDescription modelDescription;
 
+    private WWW www;
+    private Texture2D texture;
+
     private void Start()
     {
         StartCoroutine(LoadImage());
@@ -29,6 +32,16 @@ public class PapercraftModelsItem : MonoBehaviour
     private void OnDestroy()
     {
         Localizing.OnLanguageChange -= OnLanguageChange;
+
+        // Releases a download cut short by leaving the list, and the image made for this card.
+        if (www != null)
+        {
+            www.Dispose();
+        }
+        if (texture != null)
+        {
+            Destroy(texture);
+        }
     }
 
     private void OnLanguageChange()
@@ -39,7 +52,7 @@ public class PapercraftModelsItem : MonoBehaviour
 
     private IEnumerator LoadImage()
     {
-        var www  = new WWW(modelDescription.image.url);
+        www = new WWW(modelDescription.image.url);
 
         // Progress feeds the loading indicator until the request finishes.
         while (!www.isDone)
@@ -54,7 +67,7 @@ public class PapercraftModelsItem : MonoBehaviour
         {
             // The texture size is only a starting value; LoadImage resizes it to the downloaded
             // image.
-            var texture = new Texture2D(modelDescription.image.width, modelDescription.image.height);
+            texture = new Texture2D(modelDescription.image.width, modelDescription.image.height);
             texture.filterMode = FilterMode.Point;
             if (texture.LoadImage(www.bytes))
             {
@@ -63,7 +76,12 @@ public class PapercraftModelsItem : MonoBehaviour
                 // Pivot at the centre (0.5, 0.5), covering the whole texture.
                 image.sprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), Vector2.one * 0.5f);
             }
+            else
+            {
+                Destroy(texture);
+            }
         }
+        www.Dispose();
     }
 
     public void OnButtonClick()
