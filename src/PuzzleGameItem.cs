@@ -262,7 +262,7 @@ public class PuzzleGameItem : MonoBehaviour
 			// off-screen.
 			float x = Mathf.Clamp(this.transform.localPosition.x, this.screenTopLeft.x, this.screenBottomRight.x);
 			float y = Mathf.Clamp(this.transform.localPosition.y, this.screenBottomRight.y, this.screenTopLeft.y);
-			this.transform.localPosition = new Vector3(x, y, 0);
+			this.transform.localPosition = new Vector3(x, y, this.transform.localPosition.z);
 			this.profile.position = this.transform.localPosition;
 		}
 

@@ -162,6 +162,10 @@ public class DepotPuzzleTests : ScreenTest
         Assert.Equal(0, Profile.score);
         Engine.Run(1f);
 
+        // A piece dropped away from its cell stays loose and on top of the others.
+        PuzzleGameItem loose = PuzzleGame.instance.items[0];
+        Drag(loose, loose.placedPosition + new Vector3(3f, 0f, 0f));
+        Assert.All(PuzzleGame.instance.items, o => Assert.True(o == loose || o.transform.localPosition.z > loose.transform.localPosition.z));
         foreach (PuzzleGameItem p in PuzzleGame.instance.items) Drag(p, p.placedPosition);
         Assert.True(Profile.currentPuzzle.isCompleted);
         Assert.Equal(LocomotiveState.Unlocked, Profile.GetLocomotiveById(5).state);
