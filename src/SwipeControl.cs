@@ -35,7 +35,8 @@ public class SwipeControl : MonoBehaviour
 
 	public void OnPointerUp(BaseEventData eventData)
 	{
-		if(WindowsManager.shown || !this.isDown) { return; }
+		// A release under a window ends the press too, so the next press is read afresh.
+		if(WindowsManager.shown || !this.isDown) { this.isDown = false; return; }
 
 		this.isDown = false;
 

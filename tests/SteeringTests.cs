@@ -218,4 +218,25 @@ public class SteeringTests : GameTest
         Engine.Run(0.5f);
         Assert.True(tram.transform.position.x > pos.x);
     }
+
+    [Fact]
+    public void ASwipeReleasedUnderAWindowLeavesTheNextSwipeItsOwnPress()
+    {
+        Profile.controlType = ControlType.Swipe;
+        LevelScene.Parts p = LevelScene.Build(extra: root =>
+        {
+            ControlsManager cm = Add<ControlsManager>(root, "Controls");
+            cm.swipeControl = Add<SwipeControl>(cm.gameObject, "Swipe").gameObject;
+        });
+        for (int i = 0; i < 600 && Train.instance.speed == 0; i++) Engine.Step();
+        SwipeControl swipe = p.Get<SwipeControl>();
+        swipe.OnPointerDown(Touch(true, Near(new Vector3(0, 0, -8))));
+        Prefab("UI/Windows/HelpDialog").AddComponent<Window>();
+        Window help = WindowsManager.ShowWindow(WindowType.HelpDialog, true);
+        swipe.OnPointerUp(Touch(false, Near(Vector3.zero)));
+        help.Close();
+        Engine.Run(1f);
+        Assert.False(WindowsManager.shown);
+        Turn(Direction.West, () => { swipe.OnPointerDown(Touch(true, Near(Vector3.zero))); swipe.OnPointerUp(Touch(false, Near(new Vector3(-3, 0, 0.5f)))); });
+    }
 }
