@@ -42,7 +42,7 @@ public class TrainParamsIndicator : MonoBehaviour
         angle = Mathf.Lerp(angle, targetAngle, Time.deltaTime * 4f);
         arrow.localEulerAngles = new Vector3(0f, 0f, angle);
 
-        batterySlider.value = Mathf.Lerp(Train.instance.battery, batterySlider.value, Time.deltaTime * 2f);
+        batterySlider.value = Mathf.Lerp(batterySlider.value, Train.instance.battery, Time.deltaTime * 2f);
         batterySliderFill.color = GetBatteryColor(batterySlider.value);
 
         // Below a quarter charge the icon blinks; IsInvoking stops a second blink loop from

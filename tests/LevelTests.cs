@@ -124,7 +124,8 @@ public class LevelTests : GameTest
         Assert.Equal("2", p.scoreLabels.scoreLabel.text);
         Train train = Train.instance;
         Assert.Equal((450f - 30f * train.speed) % 360f, p.trainParams.arrow.localEulerAngles.z, 0);
-        Assert.Equal(train.battery, p.trainParams.batterySlider.value, 2);
+        // The slider eases after the draining battery, a little above it.
+        Assert.InRange(p.trainParams.batterySlider.value - train.battery, 0f, 0.01f);
 
         bool won = false;
         Game.instance.OnWin += () => won = true;
