@@ -21,6 +21,9 @@ public class TubeTrap : Trap
 
 	public override void Show()
 	{
+		// A Hide still retracting must not disable or deactivate the trap shown again.
+		CancelInvoke("HideCollider");
+		CancelInvoke("HideComplete");
 		CamerasManager.instance.Shake();
 		this.gameObject.SetActive(true);
 		// Random facing in 90 degree steps; Random.Range with ints excludes 4, giving 0 to 270.
