@@ -6,6 +6,7 @@ public class AltitudeFog : MonoBehaviour
     public Material material;
     public float fogStart, fogEnd;
     private Renderer fogRenderer;
+    private Material fogMaterial;
 
     // Use this for initialization
     void Start()
@@ -20,9 +21,10 @@ public class AltitudeFog : MonoBehaviour
         if (fogRenderer != null)
         {
             // Each validation makes a fresh copy, so the source material asset never receives
-            // these fog values.
-            Material mat = Instantiate(material);
-            fogRenderer.sharedMaterial = mat;
+            // these fog values; the previous copy is destroyed.
+            if (fogMaterial != null) DestroyImmediate(fogMaterial);
+            fogMaterial = Instantiate(material);
+            fogRenderer.sharedMaterial = fogMaterial;
 
             fogRenderer.sharedMaterial.SetFloat("_FogStart", fogStart);
             fogRenderer.sharedMaterial.SetFloat("_FogEnd", fogEnd);
