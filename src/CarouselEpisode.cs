@@ -214,9 +214,11 @@ public class CarouselEpisode : MonoBehaviour
             }
         }
 
-        // This jumps straight to the angle with no animation, used when the menu opens.
+        // This jumps straight to the angle with no animation, used when the menu opens; the next
+        // Update snaps there and dispatches the level's colour.
         destAngle = 360f - 90f * currentItemIndex;
         currentAngle = destAngle;
+        centered = false;
     }
 
     public void RotateToItem(int id)

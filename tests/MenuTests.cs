@@ -123,6 +123,22 @@ public class MenuTests : ScreenTest
     }
 
     [Fact]
+    public void MenuReopensOnTheCurrentLevelInItsColour()
+    {
+        Carousel carousel = BuildMenu();
+        carousel.backImages = new[] { Add<Image>(carousel.gameObject, "Back") };
+        Start();
+        LevelProfile level3 = Profile.GetLevelById(3);
+        level3.state = LevelState.Unlocked;
+        level3.unlockShown = true;
+        Profile.currentLevelId = 3;
+        ScenesManager.ShowScene(SceneType.Menu);
+        Engine.Run(3f);
+        Assert.Same(level3, Carousel.instance.currentEpisode.currentItem.profile);
+        Assert.True(level3.info.back == Carousel.instance.backImages[0].color);
+    }
+
+    [Fact]
     public void DifficultyWindowUnlocksFromRecordsShowsTheLockedHintAndStartsTheLevel()
     {
         Profile.difficultyType = DifficultyType.Hard;
