@@ -205,8 +205,9 @@ public class WindowsManager : MonoBehaviour
 			window = _CreateWindow( type, kind );
 		}
 
-		// Opening a type that is already open adds it to the list again, while its Show call
+		// Opening a type that is already open moves it to the end of the list, while its Show call
 		// returns early.
+		openedWindows.Remove (window);
 		openedWindows.Add (window);
 		// Last sibling draws on top within its layer.
 		window.transform.SetAsLastSibling ();

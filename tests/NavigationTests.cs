@@ -197,6 +197,9 @@ public class NavigationTests : GameTest
 
         Escape();
         Assert.Equal(new Window[] { message }, WindowsManager.GetOpenedWindows());
+        WindowsManager.ShowMessageDialog("Again", "OK");
+        Engine.Run(1f);
+        Assert.Equal(new Window[] { message }, WindowsManager.GetOpenedWindows());
         Escape();
         Assert.Equal(0, WindowsManager.openedWindowsCount);
         Assert.False(WindowsManager.shown || dim.gameObject.activeSelf);
