@@ -40,8 +40,8 @@ public class CarouselItem : MonoBehaviour
             MeshRenderer renderer = renderers[i];
             // Each item gets its own material so the colour and _EffectAmount changes don't spread
             // to other items that share the asset.
-            Material material = new Material(renderer.material.shader);
-            material.mainTexture = renderer.material.mainTexture;
+            Material material = new Material(renderer.sharedMaterial.shader);
+            material.mainTexture = renderer.sharedMaterial.mainTexture;
             renderer.material = material;
         }
         
@@ -58,6 +58,15 @@ public class CarouselItem : MonoBehaviour
 
     void OnDestroy()
     {
+        if (unlockTween != null)
+        {
+            unlockTween.Kill();
+        }
+        foreach (MeshRenderer renderer in renderers)
+        {
+            Destroy(renderer.material);
+        }
+
         profile.OnStateChange -= OnLevelStateChange;
         profile = null;
         
