@@ -31,6 +31,12 @@ public class DialogBack : MonoBehaviour
         destPoints = new Vector2[] { point1, point2, point3, point4 };
     }
 
+    private void OnDestroy()
+    {
+        // Immediate, because Destroy is refused in edit mode.
+        DestroyImmediate(mesh);
+    }
+
     private void UpdateMesh()
     {
         Vector3[] vertices = new Vector3[] { 

@@ -27,6 +27,7 @@ public class KidsDifficultyButton : MonoBehaviour
         if (Carousel.instance != null)
         {
             Carousel.instance.OnEpisodeChange -= OnCarouselEpisodeChange;
+            Carousel.instance.OnItemChange -= OnCarouselItemChange;
         }
     }
 
