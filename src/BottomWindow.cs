@@ -101,7 +101,7 @@ public class BottomWindow : Window
         DeleteContainerTween();
         if (immediate == true)
         {
-            background.localPosition = new Vector3(container.localPosition.x, -windowHeight, background.localPosition.z);
+            background.localPosition = new Vector3(background.localPosition.x, -windowHeight, background.localPosition.z);
             container.localPosition = new Vector3(container.localPosition.x, -windowHeight, container.localPosition.z);
             HideWindowComplete();
             return;

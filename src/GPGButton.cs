@@ -60,7 +60,7 @@ public class GPGButton : MonoBehaviour
         // dim when the scene opens.
         if (first)
         {
-            currentColor = newColor;
+            currentColor = newColor = color;
             icon.color = color;
         }
         else

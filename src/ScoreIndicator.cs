@@ -93,10 +93,14 @@ public class ScoreIndicator : MonoBehaviour
             {
                 hasHintDialog = false;
 
-                panel.hideWhenWindowsShow = true;
-                // Hides only when other windows remain open; otherwise the panel stays shown.
-                if (WindowsManager.openedWindowsCount > 0)
-                    panel.Hide(false);
+                // An open store keeps the counter pinned even after the hint closes.
+                if (!storeShown)
+                {
+                    panel.hideWhenWindowsShow = true;
+                    // Hides only when other windows remain open; otherwise the panel stays shown.
+                    if (WindowsManager.openedWindowsCount > 0)
+                        panel.Hide(false);
+                }
             }
         }
         else if (window.name == "StoreDialog" || window.name == "StoreProductDialog")
