@@ -62,15 +62,20 @@ public class CarouselItem : MonoBehaviour
         {
             unlockTween.Kill();
         }
-        foreach (MeshRenderer renderer in renderers)
-        {
-            Destroy(renderer.material);
-        }
 
         profile.OnStateChange -= OnLevelStateChange;
         profile = null;
         
         Localizing.OnLanguageChange -= OnLanguageChange;
+
+        // A renderer already gone with the scene is skipped; the scene change unloads its unused material.
+        foreach (MeshRenderer renderer in renderers)
+        {
+            if (renderer != null)
+            {
+                Destroy(renderer.material);
+            }
+        }
     }
 
     #endregion
