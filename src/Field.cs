@@ -369,8 +369,8 @@ public class Field : MonoBehaviour
 		var name = kind.ToString() + "Drop";
 		
 		// Prefab slots are offset by 2 to match the first wagon kind value.
-		var prefFab = trainDropPrefabs[(int)kind - 2];
-		var instance = (GameObject)Instantiate(prefFab);
+		var prefab = trainDropPrefabs[(int)kind - 2];
+		var instance = (GameObject)Instantiate(prefab);
 		instance.name = name;
 		instance.transform.SetParent(dropsContainer.transform, false);
 		instance.transform.localPosition = Map2FieldPosition(mapPos);
@@ -608,8 +608,8 @@ public class Field : MonoBehaviour
 		var name = kind.ToString() + "Drop";
 		
 		// Indexed directly by BonusKind value, so the prefab array order must follow the enum.
-		var prefFab = bonusDropPrefabs[(int)kind];
-		var instance = (GameObject)Instantiate(prefFab);
+		var prefab = bonusDropPrefabs[(int)kind];
+		var instance = (GameObject)Instantiate(prefab);
 		instance.name = name;
 		instance.transform.SetParent(dropsContainer.transform, false);
 		instance.transform.localPosition = Map2FieldPosition(mapPos);
