@@ -469,10 +469,10 @@ public class Field : MonoBehaviour
 			bool forcePuzzle = false;
 
 			// One puzzle is owed per dropPuzzleScore points. With score 2500 and 1000 per puzzle,
-			// ns is 2.
-			int ns = (int)Mathf.Floor(Game.instance.score / Settings.dropPuzzleScore);
+			// owedPuzzlesCount is 2.
+			int owedPuzzlesCount = (int)Mathf.Floor(Game.instance.score / Settings.dropPuzzleScore);
 
-			if (puzzleDropsCount < ns && Profile.difficultyType != DifficultyType.Kids)
+			if (puzzleDropsCount < owedPuzzlesCount && Profile.difficultyType != DifficultyType.Kids)
 			{
 				PuzzleProfile puzzle = Profile.GetPuzzle(Profile.currentLevel.info.episodeId, Profile.difficultyType);
 
