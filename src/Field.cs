@@ -370,7 +370,7 @@ public class Field : MonoBehaviour
 		
 		// Prefab slots are offset by 2 to match the first wagon kind value.
 		var prefab = trainDropPrefabs[(int)kind - 2];
-		var instance = (GameObject)Instantiate(prefab);
+		var instance = Instantiate(prefab);
 		instance.name = name;
 		instance.transform.SetParent(dropsContainer.transform, false);
 		instance.transform.localPosition = Map2FieldPosition(mapPos);
@@ -609,7 +609,7 @@ public class Field : MonoBehaviour
 		
 		// Indexed directly by BonusKind value, so the prefab array order must follow the enum.
 		var prefab = bonusDropPrefabs[(int)kind];
-		var instance = (GameObject)Instantiate(prefab);
+		var instance = Instantiate(prefab);
 		instance.name = name;
 		instance.transform.SetParent(dropsContainer.transform, false);
 		instance.transform.localPosition = Map2FieldPosition(mapPos);
@@ -674,7 +674,7 @@ public class Field : MonoBehaviour
 		for (int i = 0; i < model.nightTrapsCount; i++)
 		{
 			var prefab = model.trapPrefabs[Random.Range(0, model.trapPrefabs.Length)];
-			var instance = (GameObject)Instantiate(prefab);
+			var instance = Instantiate(prefab);
 			instance.name = prefab.name + (i + 1);
 			instance.transform.SetParent(dropsContainer.transform, false);
 
@@ -769,7 +769,7 @@ public class Field : MonoBehaviour
 
 		// trainPosition is a template. Clones go under its parent and are activated, while the
 		// template itself stays as it is.
-		var instance = (GameObject)Instantiate(trainPosition);
+		var instance = Instantiate(trainPosition);
 		instance.name = "TrainPosition";
 		instance.transform.SetParent(trainPosition.transform.parent, false);
 		var localPos = Map2FieldPosition(mapPos) + trainPosDelta + new Vector3(0f, y, 0f);

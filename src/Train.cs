@@ -541,7 +541,7 @@ public class Train : MonoBehaviour
             prefabs.Add(kindName, itemPrefab);
         }
 
-        GameObject itemObject = Instantiate(itemPrefab) as GameObject;
+        GameObject itemObject = Instantiate(itemPrefab);
         itemObject.name = kindName;
         itemObject.transform.SetParent(transform, false);
 

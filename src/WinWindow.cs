@@ -74,7 +74,7 @@ public class WinWindow : SidesWindow
 			}
 			else
 			{
-				GameObject go = (GameObject)GameObject.Instantiate( resultItem );
+				GameObject go = GameObject.Instantiate( resultItem );
 				go.name = "Item" + i;
 				go.transform.SetParent( resultItem.transform.parent, false );
 				item = go.GetComponent <ResultItem>();
@@ -158,7 +158,7 @@ public class WinWindow : SidesWindow
 		// The prize prefab is chosen by difficulty name, e.g. "PrizeKids" for Kids.
 		string prizeName = "Prize" + Profile.difficultyType.ToString();
 		string prizePath = "UI/Windows/WinWindow/" + prizeName;
-		GameObject prizeGO = (GameObject)Instantiate( (GameObject)Resources.Load(prizePath) );
+		GameObject prizeGO = Instantiate( (GameObject)Resources.Load(prizePath) );
 		prizeGO.name = prizeName;
 		prizeGO.transform.SetParent (prize, false);
 
