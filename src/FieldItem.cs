@@ -22,8 +22,7 @@ public class FieldItem : MonoBehaviour
 	{
 		get
 		{
-			var vec = new Vector2(Mathf.Round(transform.localPosition.x - Field.instance.model.offset.x), Mathf.Round(transform.localPosition.z - Field.instance.model.offset.z));
-			return vec;
+			return new Vector2(Mathf.Round(transform.localPosition.x - Field.instance.model.offset.x), Mathf.Round(transform.localPosition.z - Field.instance.model.offset.z));
 		}
 	}
 }

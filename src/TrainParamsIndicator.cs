@@ -31,8 +31,7 @@ public class TrainParamsIndicator : MonoBehaviour
     {
         // Speed 6 or more pins the needle at maxAngle; speed 3 gives the midpoint.
         float speedFactor = Mathf.Clamp01(Train.instance.speed / 6f);
-        float angle = minAngle + (maxAngle - minAngle) * speedFactor;
-        return angle;
+        return minAngle + (maxAngle - minAngle) * speedFactor;
     }
 
     private void Update()
