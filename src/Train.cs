@@ -200,24 +200,24 @@ public class Train : MonoBehaviour
             Vector2 entryPosition = Field.instance.Field2MapPosition(gateInfo.transform.localPosition);
             path = new Path();
             // The path starts behind the gate with room for the whole stored train plus margin.
-            // For example, 3 stored wagons give t = 7, so the tail starts 7 units outside the
-            // edge.
-            int t = storedItems.Length + 4;
+            // For example, 3 stored wagons give tailOffset = 7, so the tail starts 7 units outside
+            // the edge.
+            int tailOffset = storedItems.Length + 4;
             switch (gateInfo.direction) {
                 case Direction.North:
-                    path.AddPoint(new Vector2(entryPosition.x, -Field.instance.model.height / 2.0f - t));
+                    path.AddPoint(new Vector2(entryPosition.x, -Field.instance.model.height / 2.0f - tailOffset));
                     path.AddPoint(new Vector2(entryPosition.x, Field.instance.model.height / 2.0f + 2));
                     break;
                 case Direction.East:
-                    path.AddPoint(new Vector2(-Field.instance.model.width / 2.0f - t, entryPosition.y));
+                    path.AddPoint(new Vector2(-Field.instance.model.width / 2.0f - tailOffset, entryPosition.y));
                     path.AddPoint(new Vector2(Field.instance.model.width / 2.0f + 2, entryPosition.y));
                     break;
                 case Direction.South:
-                    path.AddPoint(new Vector2(entryPosition.x, Field.instance.model.height / 2.0f + t));
+                    path.AddPoint(new Vector2(entryPosition.x, Field.instance.model.height / 2.0f + tailOffset));
                     path.AddPoint(new Vector2(entryPosition.x, -Field.instance.model.height / 2.0f - 2));
                     break;
                 case Direction.West:
-                    path.AddPoint(new Vector2(Field.instance.model.width / 2.0f + t, entryPosition.y));
+                    path.AddPoint(new Vector2(Field.instance.model.width / 2.0f + tailOffset, entryPosition.y));
                     path.AddPoint(new Vector2(-Field.instance.model.width / 2.0f - 2, entryPosition.y));
                     break;
                 default:
