@@ -22,14 +22,14 @@ public class ClickControl : MonoBehaviour
 		float dist = float.MaxValue;
 		RaycastHit hit = new RaycastHit();
 		bool found = false;
-		foreach(RaycastHit hit2 in hits)
+		foreach(RaycastHit candidate in hits)
 		{
 			// Picks the closest collider tagged Ground within 100 units; when nothing is hit,
 			// falls back to the y = 0 plane.
-			if(hit2.collider.tag == "Ground" && dist > hit2.distance)
+			if(candidate.collider.tag == "Ground" && dist > candidate.distance)
 			{
-				dist = hit2.distance;
-				hit = hit2;
+				dist = candidate.distance;
+				hit = candidate;
 				found = true;
 			}
 		}
