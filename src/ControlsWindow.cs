@@ -37,7 +37,7 @@ public class ControlsWindow : TopWindow
         // values.
         for (int i = 0; i < 7; i++)
         {
-            GameObject itemObject = Instantiate(sourceItemObject) as GameObject;
+            GameObject itemObject = Instantiate(sourceItemObject);
             itemObject.name = "Item" + i;
             itemObject.transform.SetParent(sourceItemObject.transform.parent, false);
             itemObject.SetActive(true);
