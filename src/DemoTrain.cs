@@ -146,12 +146,12 @@ public class DemoTrain : MonoBehaviour
 
 		//-----------------------------------------------
 		// удаляем ненужные точки из пути поезда
-		DemoTrainItem ll = items[ items.Count - 1 ];
+		DemoTrainItem lastItem = items[ items.Count - 1 ];
 		// Points behind the last car are dropped, keeping two so its segment stays valid; every
 		// item index shifts by the same count, e.g. index 5 drops 3 points and becomes 2.
-		if( ll.pointDescription.prevPointIndex > 2 )
+		if( lastItem.pointDescription.prevPointIndex > 2 )
 		{
-			int n = ll.pointDescription.prevPointIndex - 2;
+			int n = lastItem.pointDescription.prevPointIndex - 2;
 			for( int i = 0; i < n; i++ )
 			{
 				path.RemovePointAt( 0 );
