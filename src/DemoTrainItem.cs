@@ -191,12 +191,12 @@ public class DemoTrainItem : MonoBehaviour
 		// The wobble phase advances faster with speed and catch-up; scale swings ±0.07, widening
 		// while it flattens, so volume stays roughly even.
 		moveAngle += 240f * DemoTrain.instance.speed * accelerateFactor * Time.unscaledDeltaTime;
-		float soff = 0;
+		float scaleOffset = 0;
 		if( DemoTrain.instance.speed > 0 )
 		{
-			soff = 0.07f * Mathf.Sin( moveAngle * Mathf.Deg2Rad );
+			scaleOffset = 0.07f * Mathf.Sin( moveAngle * Mathf.Deg2Rad );
 		}
-		transform.localScale = new Vector3( 1 + soff, 1 - soff, 1 + soff );
+		transform.localScale = new Vector3( 1 + scaleOffset, 1 - scaleOffset, 1 + scaleOffset );
 	}
 
 	public bool IsDirectionPerpendicular( Direction dir )
