@@ -31,9 +31,8 @@ public class DemoTrainItem : MonoBehaviour
 		get
 		{
 			// Rounds the position to the nearest board cell, whichever way the train faces.
-			Vector2 pos = new Vector3( Mathf.Round( transform.localPosition.x - DemoField.instance.model.offset.x ),
+			return new Vector2( Mathf.Round( transform.localPosition.x - DemoField.instance.model.offset.x ),
 				Mathf.Round( transform.localPosition.z - DemoField.instance.model.offset.z ) );
-			return pos;
 		}
 	}
 
