@@ -28,14 +28,14 @@ public class DemoTrainModel : MonoBehaviour
 
 	public void Rotate( RotateDirection dir )
 	{
-		Vector3 pos = Vector3.zero;
+		Vector3 angles = Vector3.zero;
 		if( dir == RotateDirection.Right )
 		{
-			pos = new Vector3( 0, -90, 0 );
+			angles = new Vector3( 0, -90, 0 );
 		}
 		else if( dir == RotateDirection.Left )
 		{
-			pos = new Vector3( 0, 90, 0 );
+			angles = new Vector3( 0, 90, 0 );
 		}
 
 		// At speed 1.2 and factor 1 the turn takes 2/1.2*0.3 = 0.5 s, and it is shorter when the
@@ -44,7 +44,7 @@ public class DemoTrainModel : MonoBehaviour
 
 		// The model starts turned back toward the old heading and eases to zero while the parent
 		// already faces the new one.
-		transform.localEulerAngles = pos;
+		transform.localEulerAngles = angles;
 		rotateTween = transform.DOLocalRotate( Vector3.zero, time ).SetEase( Ease.Linear ).SetUpdate( true ).OnComplete( RotateComplete );
 	}
 
