@@ -27,13 +27,13 @@ public class DemoTurnClickControl : DemoControl
     /// </summary>
     private RotateDirection GetRotateDirection(Direction prevDir, Direction dir)
     {
-        int a = (int)prevDir;
-        a--;
-        if (a == 0) {
-            a = 4;
+        int leftOfPrevDir = (int)prevDir;
+        leftOfPrevDir--;
+        if (leftOfPrevDir == 0) {
+            leftOfPrevDir = 4;
         }
         
-        if (a == (int)dir) {
+        if (leftOfPrevDir == (int)dir) {
             return RotateDirection.Left;
         } else {
             return RotateDirection.Right;
