@@ -47,7 +47,7 @@ public class DemoTurnClickControl : DemoControl
         RotateDirection rotateDir = GetRotateDirection(DemoTrain.instance.firstItem.direction, dir);
         // Left is value 0 and is pressed by the left hand; Right is pressed by the right hand,
         // matching the marker order set in Show.
-        if ((int)rotateDir == 0) {
+        if (rotateDir == RotateDirection.Left) {
             leftHand.MoveTo(buttonMarkers[(int)rotateDir].localPosition);
             leftHand.Click();
         } else {
@@ -59,7 +59,7 @@ public class DemoTurnClickControl : DemoControl
     public override void SetDirection(Direction dir)
     {
         RotateDirection rotateDir = GetRotateDirection(actionDir, dir);
-        if ((int)rotateDir == 0) {
+        if (rotateDir == RotateDirection.Left) {
             leftHand.Move(buttonMarkers[(int)rotateDir].localPosition, 0.7f, 0.4f);
         } else {
             rightHand.Move(buttonMarkers[(int)rotateDir].localPosition, 0.7f, 0.4f);
