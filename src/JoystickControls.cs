@@ -77,14 +77,14 @@ public class JoystickControls : MonoBehaviour
 			}
 		}
 
-		Vector3 drag = dragPos;
+		Vector3 handlePos = dragPos;
 		// The handle is clamped to the rim, but dragPos keeps adding up beyond it.
 		if(distance > this.radius)
 		{
-			drag = new Vector3(this.radius * Mathf.Cos(alpha), this.radius * Mathf.Sin(alpha), 0);
+			handlePos = new Vector3(this.radius * Mathf.Cos(alpha), this.radius * Mathf.Sin(alpha), 0);
 		}
 
-		this.handle.localPosition = drag;
+		this.handle.localPosition = handlePos;
 	}
 	
 	public void OnPointerUp(BaseEventData eventData)
