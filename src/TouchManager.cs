@@ -110,8 +110,7 @@ public class TouchManager : MonoBehaviour
 	/// (100,200).
 	/// </summary>
 	Vector3 GetSecondTouch(Vector3 firstTouch) {
-		Vector3 x = firstTouch - touchesCenter;
-		Vector3 p = touchesCenter - x;
-		return p;
+		Vector3 offset = firstTouch - touchesCenter;
+		return touchesCenter - offset;
 	}
 }
