@@ -7,7 +7,7 @@ using DG.Tweening;
 /// </summary>
 public class ZoomCamera : FieldCamera {
     public delegate void EventHandler();
-    public event ZoomCamera.EventHandler OnHideComplete;
+    public event EventHandler OnHideComplete;
 
     public bool shown {
         get;
