@@ -106,8 +106,8 @@ public class TutorialSwipeControl : MonoBehaviour
             return;
         }
         Vector2 click = ((PointerEventData)eventData).position;
-        Vector3 localPt = new Vector3(click.x, click.y, 0);
-        Ray ray = CamerasManager.instance.currentCamera.cam.ScreenPointToRay(localPt);
+        Vector3 screenPt = new Vector3(click.x, click.y, 0);
+        Ray ray = CamerasManager.instance.currentCamera.cam.ScreenPointToRay(screenPt);
         float distance;
         if (plane.Raycast(ray, out distance) == false)
         {
@@ -125,8 +125,8 @@ public class TutorialSwipeControl : MonoBehaviour
         }
         isDown = false;
         Vector2 click = ((PointerEventData)eventData).position;
-        Vector3 localPt = new Vector3(click.x, click.y, 0);
-        Ray ray = CamerasManager.instance.currentCamera.cam.ScreenPointToRay(localPt);
+        Vector3 screenPt = new Vector3(click.x, click.y, 0);
+        Ray ray = CamerasManager.instance.currentCamera.cam.ScreenPointToRay(screenPt);
         float distance;
         if (plane.Raycast(ray, out distance) == false)
         {
