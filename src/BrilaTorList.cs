@@ -189,9 +189,9 @@ public class BrilaTorList : MonoBehaviour {
 			item.transform.SetParent (itemSource.transform.parent, false);
 			item.SetActive (true);
 
-			AWGameItem i1 = item.GetComponent<AWGameItem> ();
-			i1.gameDescription = BrilaTor.descriptions [i];
-			items.Add(i1);
+			AWGameItem gameItem = item.GetComponent<AWGameItem> ();
+			gameItem.gameDescription = BrilaTor.descriptions [i];
+			items.Add(gameItem);
 		}
 
 		// The template is destroyed once copies exist, so CreateItems can only run once per list.
