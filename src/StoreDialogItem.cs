@@ -23,12 +23,12 @@ public class StoreDialogItem : MonoBehaviour {
         ProductReward reward = PurchaseManager.GetReward(product.definition.storeSpecificId);
         icon.sprite = Resources.Load<Sprite>("UI/Windows/StoreDialog/" + product.definition.storeSpecificId);
 
-        // s1 is the score this price would give at the first consumable's rate; the badge shows
-        // the extra. Example: base 100 score for 1, this item 5 cost and 600 score gives s1 500
+        // baseRateScore is the score this price would give at the first consumable's rate; the badge shows
+        // the extra. Example: base 100 score for 1, this item 5 cost and 600 score gives baseRateScore 500
         // and "+20%".
-        float s1 = reward.cost * consumableReward.score / consumableReward.cost;
-        float s2 = reward.score;
-        int offerValue = (int)Mathf.Round((s2 - s1) / s1 * 100);
+        float baseRateScore = reward.cost * consumableReward.score / consumableReward.cost;
+        float rewardScore = reward.score;
+        int offerValue = (int)Mathf.Round((rewardScore - baseRateScore) / baseRateScore * 100);
         // Items at or below the base rate, the base itself included, show no badge.
         if (offerValue > 0) {
             offer.SetActive(true);
