@@ -84,7 +84,7 @@ public class GPGButton : MonoBehaviour
         }
         else
         {
-            WindowsManager.ShowMessageDialog((string)Strings.Get("EnterGPG_Message"), (string)Strings.Get("OkButtonLabel"), false);
+            WindowsManager.ShowMessageDialog(Strings.Get("EnterGPG_Message"), Strings.Get("OkButtonLabel"), false);
             SoundManager.PlaySoundFX("button_tap");
         }
     }

@@ -106,7 +106,7 @@ public class Papercraft : MonoBehaviour
 			ModelDescription descr = new ModelDescription();
 			JSONNode modelNode = node["models"][i];
 
-			descr.id = (string)modelNode["id"];
+			descr.id = modelNode["id"];
 
 			descr.image = new ImageDescription();
 			descr.image.url = new LocalizedString(modelNode["image"]["url"]);

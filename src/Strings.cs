@@ -16,7 +16,7 @@ public class Strings
 
 		for (int i = 0; i < stringsNode["languages"].Count; i++)
 		{
-			Localizing.availableLanguages.Add((string)stringsNode["languages"][i]);
+			Localizing.availableLanguages.Add(stringsNode["languages"][i]);
 		}
 
 		strings = new Dictionary<string, LocalizedString>();
