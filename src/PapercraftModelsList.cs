@@ -98,7 +98,7 @@ public class PapercraftModelsList : MonoBehaviour
 
         for (int i = 0; i < Papercraft.descriptions.Count; i++)
         {
-            GameObject itemGo = (GameObject)Instantiate(itemSource);
+            GameObject itemGo = Instantiate(itemSource);
             itemGo.name = "Item" + i;
             // False keeps the local layout values, so the clone sits under the same parent as the
             // template.

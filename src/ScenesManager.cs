@@ -59,7 +59,7 @@ public class ScenesManager : MonoBehaviour
 		}
 		yield return sceneRequest;
 
-		GameObject sceneObject = Instantiate((GameObject)sceneRequest.asset) as GameObject;
+		GameObject sceneObject = Instantiate((GameObject)sceneRequest.asset);
 		sceneObject.name = sceneName;
 
 		sceneRequest = null;
