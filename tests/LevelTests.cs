@@ -31,7 +31,7 @@ public class LevelTests : GameTest
         Assert.Equal(0f, Train.instance.speed);
         Engine.Run(3f);
         Assert.Equal(3, Field.instance.trainDrops.Count);
-        Assert.Equal((string)Strings.Get("StartGame_Label"), p.countdown.goLabel.text);
+        Assert.Equal(Strings.Get("StartGame_Label"), p.countdown.goLabel.text);
         Assert.Equal(Profile.difficulty.startSpeed, Train.instance.speed);
         float z = Train.instance.firstItem.transform.localPosition.z;
         Engine.Run(1f);

@@ -162,7 +162,7 @@ public class ProgressTests : GameTest
         });
         Engine.Step();
         Text label = loading.label;
-        Assert.Equal((string)Strings.Get("LoadingIndicator_Label").values["hi"], label.text);
+        Assert.Equal(Strings.Get("LoadingIndicator_Label").values["hi"], label.text);
         Assert.Same(HindiFontSwitcher.hindyFont, label.font);
         Assert.Equal((24, 1.23f, 48), (label.fontSize, label.lineSpacing, label.resizeTextMaxSize));
         Assert.Equal(9f, label.GetComponent<RectTransform>().offsetMin.x);
@@ -225,7 +225,7 @@ public class ProgressTests : GameTest
 
         HintDialog shown = WindowsManager.ShowHintDialog(HintType.AchievementsHint, checkFirstTime: true);
         Engine.Run(1f);
-        Assert.Equal((string)Strings.Get("AchievementsHint_Title"), ((AchievementsHint)shown.content).title.text);
+        Assert.Equal(Strings.Get("AchievementsHint_Title"), ((AchievementsHint)shown.content).title.text);
         Assert.True(Profile.IsHintShown("AchievementsHint"));
         Assert.False(seeded.gameObject.activeSelf);
         Assert.True(depot.gameObject.activeSelf);
