@@ -8,7 +8,7 @@ public class SettingsTests : GameTest
     static GameObject Hand(GameObject go)
     {
         go.AddComponent<CanvasGroup>();
-        ShopUi.Fill(go.AddComponent<DemoHand>());
+        UiParts.Fill(go.AddComponent<DemoHand>());
         go.AddComponent<ClickHand>();
         return go;
     }
@@ -18,24 +18,24 @@ public class SettingsTests : GameTest
         if (tutorialComplete) Profile.isTutorialComplete = true;
         FirstScene.Create();
         Engine.Run(3f);
-        SettingsWindow settings = ShopUi.Win<SettingsWindow>(WindowType.SettingsWindow);
+        SettingsWindow settings = UiParts.Win<SettingsWindow>(WindowType.SettingsWindow);
         settings.cameraIcons = new[] { new GameObject("cam0"), new GameObject("cam1"), new GameObject("cam2") };
         foreach (GameObject icon in settings.cameraIcons) icon.transform.SetParent(settings.transform, false);
-        ShopUi.Fill(Add<CommonSettingsPanel>(settings.gameObject, "Common"));
+        UiParts.Fill(Add<CommonSettingsPanel>(settings.gameObject, "Common"));
         Hand(Prefab("UI/Windows/SettingsHintDialog/SettingsHintHand"));
-        ShopUi.Win<ConfirmDialog>(WindowType.ConfirmDialog);
+        UiParts.Win<ConfirmDialog>(WindowType.ConfirmDialog);
     }
 
     static SettingsWindow OpenSettings()
     {
         WindowsManager.ShowWindow(WindowType.SettingsWindow);
         Engine.Run(1f);
-        return ShopUi.Open<SettingsWindow>(WindowType.SettingsWindow);
+        return UiParts.Open<SettingsWindow>(WindowType.SettingsWindow);
     }
 
     static void Confirm()
     {
-        ShopUi.Open<ConfirmDialog>(WindowType.ConfirmDialog).OnYesButtonClick();
+        UiParts.Open<ConfirmDialog>(WindowType.ConfirmDialog).OnYesButtonClick();
     }
 
     static void Played(int score)
@@ -49,14 +49,14 @@ public class SettingsTests : GameTest
     public void FirstTimeHintOpensSettingsThatSwitchSoundMusicLanguageCameraAndQuit()
     {
         Begin(true);
-        SettingsHintDialog hint = ShopUi.Win<SettingsHintDialog>(WindowType.SettingsHintDialog);
+        SettingsHintDialog hint = UiParts.Win<SettingsHintDialog>(WindowType.SettingsHintDialog);
         hint.hand = Hand(Add<RectTransform>(hint.gameObject, "Hand").gameObject).GetComponent<ClickHand>();
         Prefab("UI/Windows/LanguagePopup").AddComponent<Window>();
         WindowsManager.ShowDialog(WindowType.SettingsHintDialog, true);
         Engine.Run(1f);
-        ShopUi.Open<SettingsHintDialog>(WindowType.SettingsHintDialog).OnSettingsButtonClick();
+        UiParts.Open<SettingsHintDialog>(WindowType.SettingsHintDialog).OnSettingsButtonClick();
         Engine.Run(1f);
-        SettingsWindow settings = ShopUi.Open<SettingsWindow>(WindowType.SettingsWindow);
+        SettingsWindow settings = UiParts.Open<SettingsWindow>(WindowType.SettingsWindow);
         Assert.False(WindowsManager.IsWindowOpened(WindowType.SettingsHintDialog));
         Assert.NotNull(settings.transform.Find("ClickHand"));
         Assert.True(Profile.IsHintShown("SettingsHintDialog"));
@@ -73,7 +73,7 @@ public class SettingsTests : GameTest
         SoundManager.soundEnabled = SoundManager.musicEnabled = true;
         panel.OnLanguageButtonClick();
         Assert.True(WindowsManager.IsWindowOpened(WindowType.LanguagePopup));
-        WindowsManager.HideWindow(ShopUi.Open<Window>(WindowType.LanguagePopup));
+        WindowsManager.HideWindow(UiParts.Open<Window>(WindowType.LanguagePopup));
 
         settings.OnCameraButtonClick();
         Assert.Equal(CameraMode.Top, Profile.cameraMode);
@@ -116,7 +116,7 @@ public class SettingsTests : GameTest
 
         ScenesManager.ShowScene(SceneType.Puzzle);
         Engine.Run(3f);
-        PuzzleGame.instance = ShopUi.Scene<PuzzleGame>("PuzzleGame");
+        PuzzleGame.instance = UiParts.Scene<PuzzleGame>("PuzzleGame");
         PuzzleGame.instance.items = new List<PuzzleGameItem>();
         settings = OpenSettings();
         Assert.True(settings.shuffleButton.activeSelf);
@@ -138,15 +138,15 @@ public class SettingsTests : GameTest
     public void ControlsWindowPicksTheControlTypeAndItsDemoActsItOut()
     {
         Begin(true);
-        ControlsWindow controls = ShopUi.Win<ControlsWindow>(WindowType.ControlsWindow);
-        ShopUi.Fill(controls.sourceItemObject.AddComponent<ControlItem>());
+        ControlsWindow controls = UiParts.Win<ControlsWindow>(WindowType.ControlsWindow);
+        UiParts.Fill(controls.sourceItemObject.AddComponent<ControlItem>());
         DemoControlsManager manager = controls.controlsManager = Add<DemoControlsManager>(controls.demo, "Controls");
         manager.controls = new DemoControl[7];
         for (int i = 0; i < 7; i++)
         {
             DemoControl c = manager.controls[i] = i == 0 ? Add<DemoButtonsControl>(manager.gameObject, "Buttons") : Add<DemoControl>(manager.gameObject, "Control" + i);
-            c.leftHand = ShopUi.Fill(Add<DemoHand>(c.gameObject, "Left"));
-            c.rightHand = ShopUi.Fill(Add<DemoHand>(c.gameObject, "Right"));
+            c.leftHand = UiParts.Fill(Add<DemoHand>(c.gameObject, "Left"));
+            c.rightHand = UiParts.Fill(Add<DemoHand>(c.gameObject, "Right"));
         }
         DemoButtonsControl buttons = (DemoButtonsControl)manager.controls[0];
         buttons.buttons = new Transform[4];
@@ -169,7 +169,7 @@ public class SettingsTests : GameTest
         OpenSettings().OnControlButtonClick();
         Engine.Run(1f);
         Assert.False(WindowsManager.IsWindowOpened(WindowType.SettingsWindow));
-        controls = ShopUi.Open<ControlsWindow>(WindowType.ControlsWindow);
+        controls = UiParts.Open<ControlsWindow>(WindowType.ControlsWindow);
         Assert.True(controls.transform.Find("Item4/selection").gameObject.activeSelf);
         controls.transform.Find("Item0").GetComponent<ControlItem>().OnButtonClick();
         Assert.Equal(ControlType.Buttons, Profile.controlType);

@@ -8,7 +8,7 @@ using UnityEngine.UI;
 using Xunit;
 
 // Builds the pieces a prefab would hold: each unset UI field of a component gets its own child.
-static class ShopUi
+static class UiParts
 {
     static readonly Type[] kinds = { typeof(Text), typeof(Image), typeof(CanvasGroup), typeof(Slider), typeof(Animator) };
 
@@ -60,17 +60,17 @@ public class StoreTests : GameTest
         Engine.Run(3f);
         // Products not ready yet: the billing stand-in answers at once, so forget its answer.
         typeof(PurchaseManager).GetField("mStoreController", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-        StoreDialog store = ShopUi.Win<StoreDialog>(WindowType.StoreDialog);
+        StoreDialog store = UiParts.Win<StoreDialog>(WindowType.StoreDialog);
         store.sourceItemObject.transform.SetParent(store.container, false);
-        ShopUi.Fill(store.sourceItemObject.AddComponent<StoreDialogItem>());
-        StoreDialogAdItem adItem = ShopUi.Fill(Add<StoreDialogAdItem>(store.container.gameObject, "Ad"));
+        UiParts.Fill(store.sourceItemObject.AddComponent<StoreDialogItem>());
+        StoreDialogAdItem adItem = UiParts.Fill(Add<StoreDialogAdItem>(store.container.gameObject, "Ad"));
         adItem.storeDialog = store;
-        ShopUi.Win<StoreProductDialog>(WindowType.StoreProductDialog);
-        ShopUi.Win<StoreAdProductDialog>(WindowType.StoreAdProductDialog);
+        UiParts.Win<StoreProductDialog>(WindowType.StoreProductDialog);
+        UiParts.Win<StoreAdProductDialog>(WindowType.StoreAdProductDialog);
 
         Assert.False(Profile.SpendScore(100));
         Engine.Run(1f);
-        store = ShopUi.Open<StoreDialog>(WindowType.StoreDialog);
+        store = UiParts.Open<StoreDialog>(WindowType.StoreDialog);
         Assert.False(store.loadingIndicator.activeSelf);
         Assert.Equal("25000", Label(store.container, "Item1/score").text);
         Assert.Equal("+25%", Label(store.container, "Item1/offerValue").text);
@@ -86,7 +86,7 @@ public class StoreTests : GameTest
         store.container.Find("Item1").GetComponent<StoreDialogItem>().OnBuyButtonClick();
         Engine.Run(1f);
         Assert.Equal(25000, Profile.score);
-        Assert.Equal("25000", ShopUi.Open<StoreProductDialog>(WindowType.StoreProductDialog).score.text);
+        Assert.Equal("25000", UiParts.Open<StoreProductDialog>(WindowType.StoreProductDialog).score.text);
 
         store = (StoreDialog)WindowsManager.ShowDialog(WindowType.StoreDialog);
         Engine.Run(1f);
@@ -140,8 +140,8 @@ public class StoreTests : GameTest
         Profile.isTutorialComplete = true;
         FirstScene.Create();
         Engine.Run(3f);
-        AchievementNotificationsManager manager = ShopUi.Scene<AchievementNotificationsManager>("Notifications");
-        AchievementNotification note = manager.notification = ShopUi.Fill(Add<AchievementNotification>(manager.gameObject, "Note"));
+        AchievementNotificationsManager manager = UiParts.Scene<AchievementNotificationsManager>("Notifications");
+        AchievementNotification note = manager.notification = UiParts.Fill(Add<AchievementNotification>(manager.gameObject, "Note"));
         note.panel = Add<HideableSidePanel>(note.gameObject, "Panel");
         manager.gameObject.SetActive(true);
         Engine.Step();
@@ -157,20 +157,20 @@ public class StoreTests : GameTest
         Engine.Run(6f);
         Assert.Equal(string.Format(Strings.Get("Achievement_PlayingTime_Complete"), 3), note.description.text);
 
-        ShopUi.Win<HintDialog>(WindowType.HintDialog);
-        ShopUi.Fill(Prefab("UI/Windows/HintDialog/AchievementsHint").AddComponent<AchievementsHint>());
-        AchievementsButton button = ShopUi.Scene<AchievementsButton>("AchievementsButton");
-        button.newIndicator = ShopUi.Fill(Add<NewIndicator>(button.gameObject, "New"));
+        UiParts.Win<HintDialog>(WindowType.HintDialog);
+        UiParts.Fill(Prefab("UI/Windows/HintDialog/AchievementsHint").AddComponent<AchievementsHint>());
+        AchievementsButton button = UiParts.Scene<AchievementsButton>("AchievementsButton");
+        button.newIndicator = UiParts.Fill(Add<NewIndicator>(button.gameObject, "New"));
         button.gameObject.SetActive(true);
         Engine.Run(1f);
         Assert.False(button.newIndicator.gameObject.activeSelf);
-        Assert.Equal(Strings.Get("AchievementsHint_Title"), ShopUi.Open<HintDialog>(WindowType.HintDialog).content.GetComponent<AchievementsHint>().title.text);
-        ShopUi.Open<HintDialog>(WindowType.HintDialog).Close();
+        Assert.Equal(Strings.Get("AchievementsHint_Title"), UiParts.Open<HintDialog>(WindowType.HintDialog).content.GetComponent<AchievementsHint>().title.text);
+        UiParts.Open<HintDialog>(WindowType.HintDialog).Close();
         Engine.Run(1f);
         Assert.Equal("2", button.newIndicator.value.text);
 
         Achievements screen = Prefab("UI/Achievements/Achievements").AddComponent<Achievements>();
-        screen.sourceItemObject = ShopUi.Fill(Add<AchievementItem>(screen.gameObject, "Item")).gameObject;
+        screen.sourceItemObject = UiParts.Fill(Add<AchievementItem>(screen.gameObject, "Item")).gameObject;
         button.OnButtonClick();
         Engine.Run(3f);
         AchievementItem item = GameObject.Find("Achievements").transform.Find("Item0").GetComponent<AchievementItem>();
@@ -191,14 +191,14 @@ public class StoreTests : GameTest
         Profile.SetRecord(DifficultyType.Normal, 700);
         FirstScene.Create();
         UnityEngine.Object.DestroyImmediate(GameObject.Find("App"));
-        ShopUi.Win<MessageDialog>(WindowType.MessageDialog);
-        GPGButton gpg = ShopUi.Scene<GPGButton>("GPGButton");
+        UiParts.Win<MessageDialog>(WindowType.MessageDialog);
+        GPGButton gpg = UiParts.Scene<GPGButton>("GPGButton");
         gpg.icon = Add<Image>(gpg.gameObject, "Icon");
         gpg.gameObject.SetActive(true);
         Engine.Step();
         gpg.OnButtonClick();
         Engine.Run(1f);
-        Assert.Equal(Strings.Get("EnterGPG_Message"), ShopUi.Open<MessageDialog>(WindowType.MessageDialog).message.text);
+        Assert.Equal(Strings.Get("EnterGPG_Message"), UiParts.Open<MessageDialog>(WindowType.MessageDialog).message.text);
         Assert.Equal(0.375f, gpg.icon.color.a);
         WindowsManager.HideAllWindows();
 
