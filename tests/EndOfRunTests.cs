@@ -5,12 +5,12 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
-public abstract class EndRunTest : GameTest
+public abstract class AssetTest : GameTest
 {
     protected static T Asset<T>(string path) where T : Component { return Fill(Prefab(path).AddComponent<T>()); }
 }
 
-public class EndOfRunTests : EndRunTest
+public class EndOfRunTests : AssetTest
 {
     static void WinPrefabs()
     {
@@ -130,7 +130,7 @@ public class EndOfRunTests : EndRunTest
     }
 }
 
-public class CamerasTests : EndRunTest
+public class CamerasTests : AssetTest
 {
     [Fact]
     public void SwitchCameraViewTogglesFieldAndTrainCamerasAndShowsTheControlsHintOnce()
@@ -229,7 +229,7 @@ public class CamerasTests : EndRunTest
     }
 }
 
-public class TutorialTests : EndRunTest
+public class TutorialTests : AssetTest
 {
     static void Tap()
     {
