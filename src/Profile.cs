@@ -838,10 +838,10 @@ public class Profile
 			
 			for (int i = 0; i < node["loc"].Count; i++)
 			{
-				LocomotiveProfile levelProfile = GetLocomotiveById(node["loc"][i]["id"].AsInt);
-				if (levelProfile != null)
+				LocomotiveProfile locomotiveProfile = GetLocomotiveById(node["loc"][i]["id"].AsInt);
+				if (locomotiveProfile != null)
 				{
-					levelProfile.UpdateFromJSON(node["loc"][i]);
+					locomotiveProfile.UpdateFromJSON(node["loc"][i]);
 				}
 			}
 		}
