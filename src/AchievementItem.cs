@@ -36,9 +36,9 @@ public class AchievementItem : MonoBehaviour {
 		// Keeps its own reference to the step so OnDestroy and HideComplete can unsubscribe from
 		// the same object they subscribed to.
 		this.step = this.profile.currentStep;
-		this.step.OnChange += this.OnStepShange;
+		this.step.OnChange += this.OnStepChange;
 		
-		this.OnStepShange();
+		this.OnStepChange();
 
 		this.profile.OnCurrentStepChange += this.OnCurrentStepChange;
 
@@ -68,7 +68,7 @@ public class AchievementItem : MonoBehaviour {
 	
 	void OnDestroy() {
 		if(this.step != null) {
-			this.step.OnChange -= this.OnStepShange;
+			this.step.OnChange -= this.OnStepChange;
 			this.step = null;
 		}
 
@@ -91,7 +91,7 @@ public class AchievementItem : MonoBehaviour {
 	
 	
 	
-	void OnStepShange(AchievementStepProfile achievementStep = null) {
+	void OnStepChange(AchievementStepProfile achievementStep = null) {
 		Color c = Color.white;
 		// Rows still in progress are dimmer (alpha 0.2) than completed or taken ones (0.6).
 		c.a = this.step.state == AchievementState.InProgress ? 0.2f : 0.6f;
@@ -164,13 +164,13 @@ public class AchievementItem : MonoBehaviour {
 	/// </summary>
 	private void HideComplete() {
 		if(this.step != null) {
-			this.step.OnChange -= this.OnStepShange;
+			this.step.OnChange -= this.OnStepChange;
 		}
 		
 		this.step = this.profile.currentStep;
-		this.step.OnChange += this.OnStepShange;
+		this.step.OnChange += this.OnStepChange;
 		
-		this.OnStepShange();
+		this.OnStepChange();
 		this.OnLanguageChange();
 		
 		this.container.DOScaleY(1.0f, 0.3f).SetEase(Ease.OutQuad).SetUpdate(true).OnComplete(this.ShowComplete);
