@@ -113,8 +113,7 @@ public class AchievementItem : MonoBehaviour {
 		this.rewardValue.text = this.step.info.score.ToString();
 
 		// Progress is value divided by target, for example 3 of 10 gives 0.3.
-		float value = this.step.value / this.step.info.value;
-		this.progress.value = value;
+		this.progress.value = this.step.value / this.step.info.value;
 
 		// Only additive achievements show a running count such as 3/10; others show just the
 		// target.
