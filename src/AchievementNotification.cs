@@ -48,11 +48,11 @@ public class AchievementNotification : MonoBehaviour
 		this.achievement = achievement;
 		this.step = step;
 
-		var src = Resources.Load<Sprite>("UI/Achievements/achievement_" + achievement.info.type.ToString().ToLower() + "_icon");
+		var sprite = Resources.Load<Sprite>("UI/Achievements/achievement_" + achievement.info.type.ToString().ToLower() + "_icon");
 		// Some achievement types have no icon, and then the image is hidden.
-		if (src != null)
+		if (sprite != null)
 		{
-			icon.sprite = src;
+			icon.sprite = sprite;
 			icon.gameObject.SetActive(true);
 		}
 		else
