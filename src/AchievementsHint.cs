@@ -8,8 +8,8 @@ public class AchievementsHint : HintDialogContent
     private void Start()
     {
         // Marks this hint as seen in the profile when it is opened.
-        string bonusType = "AchievementsHint";
-        Profile.SetHintShown(bonusType);
+        string hintName = "AchievementsHint";
+        Profile.SetHintShown(hintName);
 
         title.text = Strings.Get("AchievementsHint_Title");
         message.text = Strings.Get("AchievementsHint_Message");
