@@ -45,13 +45,13 @@ public class DepotCarouselItem : MonoBehaviour
 		id = profile.info.id;
 		profile.OnStateChange += OnProfileStateChange;
 
-		var ffx = buyingEffect.GetComponentsInChildren<ParticleSystem>(true);
-		foreach (var ps in ffx)
+		var buyingParticles = buyingEffect.GetComponentsInChildren<ParticleSystem>(true);
+		foreach (var ps in buyingParticles)
 		{
 			// Only the tint comes from the locomotive; each particle system keeps its own alpha.
-			var sc = ps.startColor;
+			var startColor = ps.startColor;
 			var color = profile.info.buyEffect;
-			color.a = sc.a;
+			color.a = startColor.a;
 			ps.startColor = color;
 		}
 
