@@ -212,20 +212,20 @@ public class DepotCarousel : MonoBehaviour {
 		}
 		
 		// Only the hue is blended; particles keep the system's current alpha.
-		Color cc = this.selectionEffect.startColor;
+		Color startColor = this.selectionEffect.startColor;
 		
-		Color c2 = sc;
-		c2.a = cc.a;
+		Color particleColor = sc;
+		particleColor.a = startColor.a;
 		
 		// Live particles are recoloured because changing startColor affects only newly spawned
 		// ones.
 		ParticleSystem.Particle[] particles = new ParticleSystem.Particle[this.selectionEffect.maxParticles];
-		int num = this.selectionEffect.GetParticles(particles);
-		for(int i = 0; i < num; i++) {
-			particles[i].startColor = c2;
+		int particleCount = this.selectionEffect.GetParticles(particles);
+		for(int i = 0; i < particleCount; i++) {
+			particles[i].startColor = particleColor;
 		}
 		
-		this.selectionEffect.SetParticles(particles, num);
+		this.selectionEffect.SetParticles(particles, particleCount);
 	}
 
 	private void ColorTweenComplete() {
