@@ -14,7 +14,7 @@ public class Achievements : MonoBehaviour {
 		this.sourceItemObject.SetActive(false);
 
 		for(int i = 0; i < Profile.achievements.Count; i++) {
-			GameObject itemObject = (GameObject)Instantiate(this.sourceItemObject);
+			GameObject itemObject = Instantiate(this.sourceItemObject);
 			itemObject.name = "Item" + i;
 			itemObject.transform.SetParent(this.sourceItemObject.transform.parent, false);
 			itemObject.SetActive(true);

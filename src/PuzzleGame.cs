@@ -78,7 +78,7 @@ public class PuzzleGame : MonoBehaviour
 			}
 			else
 			{
-				GameObject go = (GameObject)Object.Instantiate(this.itemObject);
+				GameObject go = Object.Instantiate(this.itemObject);
 				go.transform.SetParent(this.itemObject.transform.parent, false);
 				go.name = "Item" + i;
 				item = go.GetComponent<PuzzleGameItem>();
