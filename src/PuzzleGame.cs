@@ -58,8 +58,8 @@ public class PuzzleGame : MonoBehaviour
 		this.imageHeight = (float)this.profile.info.height / 100f;
 		this.cols = this.profile.info.cols;
 		this.rows = this.profile.info.rows;
-		this.colWidth = (float)this.imageWidth / (float)this.cols;
-		this.rowHeight = (float)this.imageHeight / (float)this.rows;
+		this.colWidth = this.imageWidth / this.cols;
+		this.rowHeight = this.imageHeight / this.rows;
 		this.background.transform.localScale = new Vector3(this.imageWidth, this.imageHeight, 1);
 // -- create items
 		PuzzleGameItem itemOriginal = this.itemObject.GetComponent<PuzzleGameItem>();
