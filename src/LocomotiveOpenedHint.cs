@@ -25,7 +25,7 @@ public class LocomotiveOpenedHint : HintDialogContent
 		string hintName = "CompletePuzzle" + puzzleId;
 		// Read before SetHintShown, otherwise it would always be true and the first-time texts
 		// would never show.
-		bool exists = Profile.IsHintShown(hintName);
+		bool alreadyShown = Profile.IsHintShown(hintName);
 
 		// Mark the hint as shown.
 		Profile.SetHintShown(hintName);
@@ -38,7 +38,7 @@ public class LocomotiveOpenedHint : HintDialogContent
 		string locomotiveName = (string)Strings.Get("Locomotive" + locomotiveId + "_Title");
 
 		// Set a title and a message.
-		if (!exists)
+		if (!alreadyShown)
 		{
 			title.text = string.Format((string)Strings.Get("LocomotiveOpenedHint_Title"), locomotiveName);
 			message.text = string.Format((string)Strings.Get("LocomotiveOpenedHint_Message"), locomotiveName);
