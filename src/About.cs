@@ -48,10 +48,10 @@ public class About : MonoBehaviour {
 
 	void Start() {
 
-		TextAsset s1 = Resources.Load<TextAsset> ("about");
-		JSONNode node1 = JSON.Parse (s1.ToString());
-		for(int i = 0; i < node1["strings"].Count; i++) {
-			string type = node1 ["strings"][i] ["type"];
+		TextAsset aboutJson = Resources.Load<TextAsset> ("about");
+		JSONNode aboutNode = JSON.Parse (aboutJson.ToString());
+		for(int i = 0; i < aboutNode["strings"].Count; i++) {
+			string type = aboutNode ["strings"][i] ["type"];
 			if (type == "role") {
 
 				GameObject item = GameObject.Instantiate (roleString);
@@ -59,7 +59,7 @@ public class About : MonoBehaviour {
 				item.transform.SetParent (roleString.transform.parent, false);
 
 				AboutString s = item.GetComponent<AboutString> ();
-				s.Init (node1 ["strings"] [i]);
+				s.Init (aboutNode ["strings"] [i]);
 
 			} else if (type == "name") {
 
@@ -70,11 +70,11 @@ public class About : MonoBehaviour {
 				item.transform.SetParent (roleString.transform.parent, false);
 
 				AboutString s = item.GetComponent<AboutString> ();
-				s.Init (node1 ["strings"] [i]);
+				s.Init (aboutNode ["strings"] [i]);
 
 			} else if (type == "copy") {
 				CopyString s = copyString.GetComponent<CopyString> ();
-				s.Init (node1 ["strings"] [i]);
+				s.Init (aboutNode ["strings"] [i]);
 			}
 		}
 		// Templates are hidden only after cloning, so the clones stay active.
