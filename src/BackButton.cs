@@ -48,7 +48,7 @@ public class BackButton : MonoBehaviour {
 				this.OnButtonClick();
 			} else if(ScenesManager.currentScene == SceneType.Menu) {
 				// In the menu, where no back target exists, Escape asks whether to quit.
-				this.exitConfirm = WindowsManager.ShowConfirmDialog((string)Strings.Get("ExitConfirm_Message"), (string)Strings.Get("YesButtonLabel"), (string)Strings.Get("NoButtonLabel"), false);
+				this.exitConfirm = WindowsManager.ShowConfirmDialog(Strings.Get("ExitConfirm_Message"), Strings.Get("YesButtonLabel"), Strings.Get("NoButtonLabel"), false);
 				this.exitConfirm.OnButtonClick += this.OnExitConfirmClick;
 
 				SoundManager.PlaySoundFX("button_tap");

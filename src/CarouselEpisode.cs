@@ -80,12 +80,12 @@ public class CarouselEpisode : MonoBehaviour
     {
         if (title != null)
         {
-            title.text = (string)Strings.Get("Episode" + id + "_MenuTitle");
+            title.text = Strings.Get("Episode" + id + "_MenuTitle");
         }
         
         if (comingSoon != null)
         {
-            comingSoon.text = (string)Strings.Get("Episode_ComingSoon");
+            comingSoon.text = Strings.Get("Episode_ComingSoon");
         }
     }
 

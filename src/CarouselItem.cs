@@ -84,7 +84,7 @@ public class CarouselItem : MonoBehaviour
     {
         if (title != null)
         {
-            title.text = (string)Strings.Get("Level" + profile.info.id + "_Title");
+            title.text = Strings.Get("Level" + profile.info.id + "_Title");
         }
     }
 

@@ -31,7 +31,7 @@ public class HintDialogContent : MonoBehaviour
 		if (message != null)
 		{
 			// The key is the hint type name plus "_Message".
-			message.text = (string)Strings.Get(type.ToString() + "_Message");
+			message.text = Strings.Get(type.ToString() + "_Message");
 		}
 	}
 }

@@ -47,7 +47,7 @@ public class MessagesManager : MonoBehaviour
 			{
 				if((this.shownScoreMessageIndex < i) && (Train.instance.currentMatchScore >= this.currentMatchScores[i]))
 				{
-					this.AddScoreMessage((string)Strings.Get("CurrentMatchScore" + (i + 1) + "_Message"));
+					this.AddScoreMessage(Strings.Get("CurrentMatchScore" + (i + 1) + "_Message"));
 					this.shownScoreMessageIndex = i;
 					for(int j = 0; j <= i; j++)
 					{
@@ -130,7 +130,7 @@ public class MessagesManager : MonoBehaviour
 			case BonusKind.Battery:
 			// The battery increase is shown as a whole percentage: 0.25 gives 25.
 			int i = (int)Mathf.Round(Profile.difficulty.bonusBatteryInc * 100f);
-			msg.label.text = string.Format((string)Strings.Get(kind.ToString() + "Bonus_Message"), i);
+			msg.label.text = string.Format(Strings.Get(kind.ToString() + "Bonus_Message"), i);
 			break;
 
 			case BonusKind.SpeedDown:
@@ -140,13 +140,13 @@ public class MessagesManager : MonoBehaviour
 			case BonusKind.Wagon3Match:
 			case BonusKind.Wagon4Match:
 			case BonusKind.Key:
-				msg.label.text = (string)Strings.Get(kind.ToString() + "Bonus_Message");
+				msg.label.text = Strings.Get(kind.ToString() + "Bonus_Message");
 				break;
 
 			case BonusKind.PuzzleEasy:
 			case BonusKind.PuzzleNormal:
 			case BonusKind.PuzzleHard:
-			msg.label.text = (string)Strings.Get("PuzzleBonus_Message");
+			msg.label.text = Strings.Get("PuzzleBonus_Message");
 			break;
 		}
 		msg.OnHideComplete += MessageHideComplete;

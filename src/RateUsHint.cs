@@ -24,12 +24,12 @@ public class RateUsHint : HintDialogContent
 		// a fixed key.
 		base.Start();
 
-		title.text = (string)Strings.Get("RateUsHint_Title");
-		message.text = (string)Strings.Get("RateUsHint_Message");
-		oneStarButtonLabel.text = (string)Strings.Get("RateUsHint_OneStarButtonLabel");
-		fiveStarsButtonLabel.text = (string)Strings.Get("RateUsHint_FiveStarsButtonLabel");
-		cancelButtonLabel.text = (string)Strings.Get("RateUsHint_CancelButtonLabel");
-		exitButtonLabel.text = (string)Strings.Get("RateUsHint_ExitButtonLabel");
+		title.text = Strings.Get("RateUsHint_Title");
+		message.text = Strings.Get("RateUsHint_Message");
+		oneStarButtonLabel.text = Strings.Get("RateUsHint_OneStarButtonLabel");
+		fiveStarsButtonLabel.text = Strings.Get("RateUsHint_FiveStarsButtonLabel");
+		cancelButtonLabel.text = Strings.Get("RateUsHint_CancelButtonLabel");
+		exitButtonLabel.text = Strings.Get("RateUsHint_ExitButtonLabel");
 
 		// Must be set before Start, since the exit group is shown or hidden only here.
 		exitButtons.SetActive(withExitButtons);

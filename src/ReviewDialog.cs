@@ -18,10 +18,10 @@ public class ReviewDialog : TopWindow
     {
         base.Start();
 
-        this.message.text = (string)Strings.Get("ReviewDialog_Message");
-        this.yesLabel.text = (string)Strings.Get("ReviewDialog_YesLabel");
-        this.lateLabel.text = (string)Strings.Get("ReviewDialog_LaterLabel");
-        this.noLabel.text = (string)Strings.Get("ReviewDialog_NoLabel");
+        this.message.text = Strings.Get("ReviewDialog_Message");
+        this.yesLabel.text = Strings.Get("ReviewDialog_YesLabel");
+        this.lateLabel.text = Strings.Get("ReviewDialog_LaterLabel");
+        this.noLabel.text = Strings.Get("ReviewDialog_NoLabel");
     }
 
 

@@ -7,7 +7,7 @@ public class RulesHint : HintDialogContent
 
 	void Start()
 	{
-		title.text = (string)Strings.Get("RulesHint_Title");
-		message.text = (string)Strings.Get("RulesHint_Message");
+		title.text = Strings.Get("RulesHint_Title");
+		message.text = Strings.Get("RulesHint_Message");
 	}
 }

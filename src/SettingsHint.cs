@@ -7,7 +7,7 @@ public class SettingsHint : HintDialogContent
 	protected override void Start()
 	{
 		// Overrides the base text with a fixed tutorial key.
-		message.text = (string)Strings.Get("Tutorial_Settings");								
+		message.text = Strings.Get("Tutorial_Settings");								
 	}
 
 	// The click handler for SettingsButton object.

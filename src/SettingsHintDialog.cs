@@ -32,7 +32,7 @@ public class SettingsHintDialog : Window
 
     protected override void Start()
     {
-        this.message.text = (string)Strings.Get("Tutorial_Settings");
+        this.message.text = Strings.Get("Tutorial_Settings");
     }
 
     // ----------------------------------

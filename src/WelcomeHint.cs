@@ -14,9 +14,9 @@ public class WelcomeHint : HintDialogContent
 	protected override void Start()
 	{
 		// Set a title.
-		title.text = (string)Strings.Get("Tutorial_Welcome_Title");
+		title.text = Strings.Get("Tutorial_Welcome_Title");
 
 		// Set a message.
-		message.text = (string)Strings.Get("Tutorial_Welcome_Message");
+		message.text = Strings.Get("Tutorial_Welcome_Message");
 	}
 }
