@@ -161,7 +161,7 @@ public class HelpDialog : Window
         
         string contentName = description.hintType.ToString();
         // The prefab name is the hint type name, so each HintType needs a matching resource.
-        GameObject go = (GameObject)Instantiate(Resources.Load<GameObject>("UI/Windows/HintDialog/" + contentName));
+        GameObject go = Instantiate(Resources.Load<GameObject>("UI/Windows/HintDialog/" + contentName));
         go.name = contentName;
         content = go.GetComponent<HintDialogContent>();
         content.type = description.hintType;

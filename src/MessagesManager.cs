@@ -64,7 +64,7 @@ public class MessagesManager : MonoBehaviour
 
 	private void AddScoreMessage(string text)
 	{
-		GameObject go = (GameObject)GameObject.Instantiate(this.scoreMessageObject);
+		GameObject go = GameObject.Instantiate(this.scoreMessageObject);
 		go.name = "Message" + messageNum;
 		this.messageNum++;
 		go.transform.SetParent(this.transform, false);
@@ -93,7 +93,7 @@ public class MessagesManager : MonoBehaviour
 		this.lastNums.Add(rnd);
 		if(this.lastNums.Count == 3) { this.lastNums.RemoveAt(0); }
 
-		GameObject go = (GameObject)GameObject.Instantiate(this.fireworkObjects[rnd]);
+		GameObject go = GameObject.Instantiate(this.fireworkObjects[rnd]);
 		go.name = "Firework" + this.fireworkNum;
 		this.fireworkNum++;
 		go.transform.SetParent(this.transform, false);
@@ -118,7 +118,7 @@ public class MessagesManager : MonoBehaviour
 		// Coins and candy are too frequent to deserve a message.
 		if((kind == BonusKind.Coin) || (kind == BonusKind.Candy)) { return; }
 
-		GameObject go = (GameObject)GameObject.Instantiate(this.bonusMessageObject);
+		GameObject go = GameObject.Instantiate(this.bonusMessageObject);
 		go.name = "Message" + messageNum;
 		this.messageNum++;
 		go.transform.SetParent(this.transform, false);
