@@ -65,8 +65,7 @@ public class RateUsHint : HintDialogContent
 	{
 		dialog.OnHideComplete -= OnOneStarDialogHideComplete;
 
-		var url = Settings.formUrl;
-		Application.OpenURL(url);
+		Application.OpenURL(Settings.formUrl);
 	}
 
 	public void OnFiveStarsButtonClick()
@@ -83,8 +82,7 @@ public class RateUsHint : HintDialogContent
 	{
 		dialog.OnHideComplete -= OnFiveStarsDialogHideComplete;
 
-		var url = Settings.googlePlayUrl;
-		Application.OpenURL(url);
+		Application.OpenURL(Settings.googlePlayUrl);
 	}
 
 	public void OnCancelButtonClick()

@@ -59,7 +59,6 @@ public class ReviewDialog : TopWindow
         this.OnHideComplete -= OnSuccessHideComplete;
 
         Profile.reviewNeverShowAgain = true;
-        string url = Settings.googlePlayUrl;
-        Application.OpenURL(url);
+        Application.OpenURL(Settings.googlePlayUrl);
     }
 }
