@@ -134,16 +134,16 @@ public class WindowsManager : MonoBehaviour
 
 	private bool _IsWindowOpened( WindowType type )
 	{
-		bool openedWindow = false;
+		bool isOpened = false;
 		foreach (var window in openedWindows)
 		{
 			if (window.type == type)
 			{
-				openedWindow = true;
+				isOpened = true;
 				break;
 			}
 		}
-		return openedWindow;
+		return isOpened;
 	}
 
 	private int _openedWindowsCount
