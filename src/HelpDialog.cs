@@ -170,11 +170,11 @@ public class HelpDialog : Window
 
         // Set before the content's Start runs next frame, which reads these fields.
         if (description.hintType == HintType.ControlsHint) {
-            ControlsHint hintDlg = (ControlsHint)content;
-            hintDlg.controlType = description.controlType;
+            ControlsHint controlsHint = (ControlsHint)content;
+            controlsHint.controlType = description.controlType;
         } else if (description.hintType == HintType.BonusHint) {
-            BonusHint hintDlg = (BonusHint)content;
-            hintDlg.bonusKind = description.bonusKind;
+            BonusHint bonusHint = (BonusHint)content;
+            bonusHint.bonusKind = description.bonusKind;
         }
 
         ShowContent();
