@@ -38,10 +38,10 @@ public class SettingsWindow : RightWindow {
         // here keeps it from returning on the next open.
         if (Profile.isTutorialComplete && !Profile.IsHintShown(hintKey)) {
             Profile.SetHintShown(hintKey);
-            GameObject handPrefab = Instantiate(Resources.Load<GameObject>("UI/Windows/SettingsHintDialog/SettingsHintHand"));
-            handPrefab.name = "ClickHand";
-            handPrefab.transform.SetParent(transform, false);
-            hand = handPrefab.GetComponent<ClickHand>();
+            GameObject handObject = Instantiate(Resources.Load<GameObject>("UI/Windows/SettingsHintDialog/SettingsHintHand"));
+            handObject.name = "ClickHand";
+            handObject.transform.SetParent(transform, false);
+            hand = handObject.GetComponent<ClickHand>();
         }
 	}
 
