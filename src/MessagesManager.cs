@@ -129,8 +129,8 @@ public class MessagesManager : MonoBehaviour
 		{
 			case BonusKind.Battery:
 			// The battery increase is shown as a whole percentage: 0.25 gives 25.
-			int i = (int)Mathf.Round(Profile.difficulty.bonusBatteryInc * 100f);
-			msg.label.text = string.Format(Strings.Get(kind.ToString() + "Bonus_Message"), i);
+			int percent = (int)Mathf.Round(Profile.difficulty.bonusBatteryInc * 100f);
+			msg.label.text = string.Format(Strings.Get(kind.ToString() + "Bonus_Message"), percent);
 			break;
 
 			case BonusKind.SpeedDown:
