@@ -27,22 +27,22 @@ public class ScoreCoin : MonoBehaviour
         RectTransform panelRect = (RectTransform)transform.parent;
         float width = panelRect.rect.width;
         float height = panelRect.rect.height;
-        Vector3 labelPosition = CamerasManager.instance.currentCamera.cam.WorldToViewportPoint(target.position);
+        Vector3 coinPosition = CamerasManager.instance.currentCamera.cam.WorldToViewportPoint(target.position);
         // Shifts viewport coordinates so the screen centre is the origin, matching a
         // parent-centred local position.
-        labelPosition += new Vector3(-0.5f, -0.5f, 0f);
+        coinPosition += new Vector3(-0.5f, -0.5f, 0f);
 
         // A negative z means the target is behind the camera; its projected x/y are mirrored, so
         // the angle is flipped and the coin is placed a panel width away in the opposite
         // direction.
-        if (labelPosition.z >= 0f)
+        if (coinPosition.z >= 0f)
         {
-            labelPosition = new Vector3(labelPosition.x * width, labelPosition.y * height, 0f);
+            coinPosition = new Vector3(coinPosition.x * width, coinPosition.y * height, 0f);
         }
         else
         {
-            float angle = Mathf.Atan2(labelPosition.y, labelPosition.x);
-            labelPosition = new Vector3(-width * Mathf.Cos(angle), -width * Mathf.Sin(angle), 0f);
+            float angle = Mathf.Atan2(coinPosition.y, coinPosition.x);
+            coinPosition = new Vector3(-width * Mathf.Cos(angle), -width * Mathf.Sin(angle), 0f);
         }
 
         if (CamerasManager.cameraView == CameraView.Train)
@@ -57,7 +57,7 @@ public class ScoreCoin : MonoBehaviour
         }
 
         transform.localScale = Vector3.zero;
-        transform.localPosition = new Vector3(labelPosition.x, labelPosition.y, 0f);
+        transform.localPosition = new Vector3(coinPosition.x, coinPosition.y, 0f);
         transform.DOScale(Vector3.one * scale, 0.4f).SetEase(Ease.OutCubic);
         transform.DOLocalMove(transform.localPosition + new Vector3(0f, 200f * scale, 0f), 0.4f).SetEase(Ease.OutCubic).OnComplete(ShowTweenComplete);
     }
