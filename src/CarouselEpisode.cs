@@ -236,18 +236,18 @@ public class CarouselEpisode : MonoBehaviour
 
         // The current angle may have wound past 360, so the target is shifted by whole turns to
         // lie within 180 degrees and the ring turns the short way.
-        float currentAngle = Mathf.Round(this.currentAngle / 90f) * 90f;
-        if (destAngle < currentAngle)
+        float roundedAngle = Mathf.Round(currentAngle / 90f) * 90f;
+        if (destAngle < roundedAngle)
         {
-            while (currentAngle - destAngle > 180f)
+            while (roundedAngle - destAngle > 180f)
             {
                 destAngle += 360f;
             }
         }
 
-        if (destAngle > currentAngle)
+        if (destAngle > roundedAngle)
         {
-            while (destAngle - currentAngle > 180f)
+            while (destAngle - roundedAngle > 180f)
             {
                 destAngle -= 360f;
             }
