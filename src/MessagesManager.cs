@@ -84,7 +84,7 @@ public class MessagesManager : MonoBehaviour
 	private void ShowFirework()
 	{
 		int rnd;
-		// Avoids the last two picks; with three or fewer prefabs this loop can never finish.
+		// Avoids the last two picks; with two or fewer prefabs this loop hangs once each has been picked.
 		do
 		{
 			rnd = Random.Range(0, this.fireworkObjects.Length);
