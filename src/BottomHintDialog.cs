@@ -38,7 +38,7 @@ public class BottomHintDialog : Window
     private Vector3 hiddenPos;
     private bool showImmediate;
 
-    public new event EventHandler OnContentSet;
+    public event EventHandler OnContentSet;
     public new delegate void EventHandler(BottomHintDialog dialog);
 
     #endregion
