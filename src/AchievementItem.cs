@@ -84,9 +84,9 @@ public class AchievementItem : MonoBehaviour {
 	
 	void OnLanguageChange() {
 		// The localized description is a format string whose {0} receives the step's target value.
-		this.description.text = string.Format(((string)Strings.Get("Achievement_" + this.profile.info.type + "_Description")), this.step.info.value);
+		this.description.text = string.Format(Strings.Get("Achievement_" + this.profile.info.type + "_Description"), this.step.info.value);
 
-		this.takeButtonLabel.text = (string)Strings.Get("Achievements_TakeButtonLabel");
+		this.takeButtonLabel.text = Strings.Get("Achievements_TakeButtonLabel");
 	}
 	
 	

@@ -47,7 +47,7 @@ public class ControlItem : MonoBehaviour
 
     void OnLanguageChange()
     {
-        title.text = (string)Strings.Get("Control_" + controlType.ToString() + "_Title");
+        title.text = Strings.Get("Control_" + controlType.ToString() + "_Title");
     }
 
     #endregion

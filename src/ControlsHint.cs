@@ -25,10 +25,10 @@ public class ControlsHint : HintDialogContent
 		Profile.SetHintShown(controlTypeName);
 
 		// Set a title.
-		title.text = (string)Strings.Get(type.ToString() + "_" + controlTypeName + "_Title");
+		title.text = Strings.Get(type.ToString() + "_" + controlTypeName + "_Title");
 
 		// Set a message.
-		message.text = (string)Strings.Get(type.ToString() + "_" + controlTypeName + "_Message");
+		message.text = Strings.Get(type.ToString() + "_" + controlTypeName + "_Message");
 
 		// Set an icon.
 		icon.sprite = Resources.Load<Sprite>("UI/Windows/HintDialog/controls_" + controlTypeName.ToLower() + "_icon");

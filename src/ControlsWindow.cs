@@ -29,7 +29,7 @@ public class ControlsWindow : TopWindow
         base.Start();
         string hint = "ControlsWindow";
         Profile.SetHintShown(hint);
-        title.text = (string)Strings.Get("ControlsWindow_Title");
+        title.text = Strings.Get("ControlsWindow_Title");
         menuLight.SetActive(ScenesManager.currentScene != SceneType.Level);
         levelLight.SetActive(ScenesManager.currentScene == SceneType.Level);
         sourceItemObject.SetActive(false);
@@ -81,7 +81,7 @@ public class ControlsWindow : TopWindow
 
     void OnControlTypeChange()
     {
-        description.text = (string)Strings.Get("Control_" + Profile.controlType.ToString() + "_Description");
+        description.text = Strings.Get("Control_" + Profile.controlType.ToString() + "_Description");
     }
 
     #endregion

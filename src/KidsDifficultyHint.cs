@@ -16,9 +16,9 @@ public class KidsDifficultyHint : HintDialogContent
 	{
 		// This Start hides the base one, so the default message is not set and the text comes from
 		// the fixed keys here.
-		title.text = (string)Strings.Get("KidsDifficultyHint_Title");
-		message.text = (string)Strings.Get("KidsDifficultyHint_Message");
-		buttonLabel.text = (string)Strings.Get("KidsDifficultyHint_ButtonLabel");
+		title.text = Strings.Get("KidsDifficultyHint_Title");
+		message.text = Strings.Get("KidsDifficultyHint_Message");
+		buttonLabel.text = Strings.Get("KidsDifficultyHint_ButtonLabel");
 	}
 
 	// Behaviour for the play button: switch the level difficulty and show the level.

@@ -30,13 +30,13 @@ public class LocomotiveByPuzzleHint : HintDialogContent
 		int locomotiveId = locomotive.info.id;
 		// Title key such as "Locomotive2_Title" for locomotive id 2; the same name is inserted
 		// into both the title and the message formats.
-		string locomotiveName = (string)Strings.Get("Locomotive" + locomotiveId + "_Title");
+		string locomotiveName = Strings.Get("Locomotive" + locomotiveId + "_Title");
 
 		// Set a title.
-		title.text = string.Format((string)Strings.Get("LocomotiveByPuzzleHint_Title"), locomotiveName);
+		title.text = string.Format(Strings.Get("LocomotiveByPuzzleHint_Title"), locomotiveName);
 
 		// Set a message.
-		message.text = string.Format((string)Strings.Get("LocomotiveByPuzzleHint_Message"), locomotiveName);
+		message.text = string.Format(Strings.Get("LocomotiveByPuzzleHint_Message"), locomotiveName);
 
 		// Set an icon.
 		icon.sprite = Resources.Load<Sprite>("UI/Windows/HintDialog/locomotive_" + locomotiveId + "_icon");

@@ -35,22 +35,22 @@ public class LocomotiveOpenedHint : HintDialogContent
 		LocomotiveProfile locomotive = Profile.GetLocomotiveById(puzzle.info.awardValue);
 		// Kept in a field because OnShowButtonClick uses it after Start.
 		locomotiveId = locomotive.info.id;
-		string locomotiveName = (string)Strings.Get("Locomotive" + locomotiveId + "_Title");
+		string locomotiveName = Strings.Get("Locomotive" + locomotiveId + "_Title");
 
 		// Set a title and a message.
 		if (!alreadyShown)
 		{
-			title.text = string.Format((string)Strings.Get("LocomotiveOpenedHint_Title"), locomotiveName);
-			message.text = string.Format((string)Strings.Get("LocomotiveOpenedHint_Message"), locomotiveName);
+			title.text = string.Format(Strings.Get("LocomotiveOpenedHint_Title"), locomotiveName);
+			message.text = string.Format(Strings.Get("LocomotiveOpenedHint_Message"), locomotiveName);
 		}
 		else
 		{
-			title.text = string.Format((string)Strings.Get("LocomotiveAlreadyOpenedHint_Title"), locomotiveName);
-			message.text = string.Format((string)Strings.Get("LocomotiveAlreadyOpenedHint_Message"), locomotiveName);
+			title.text = string.Format(Strings.Get("LocomotiveAlreadyOpenedHint_Title"), locomotiveName);
+			message.text = string.Format(Strings.Get("LocomotiveAlreadyOpenedHint_Message"), locomotiveName);
 		}
 
 		// Set an action button text.
-		buttonLabel.text = string.Format((string)Strings.Get("LocomotiveAlreadyOpenedHint_Button"), locomotiveName);
+		buttonLabel.text = string.Format(Strings.Get("LocomotiveAlreadyOpenedHint_Button"), locomotiveName);
 
 		// Set an icon.
 		icon.sprite = Resources.Load<Sprite>("UI/Windows/HintDialog/locomotive_" + locomotiveId + "_icon");

@@ -107,7 +107,7 @@ public class PuzzleItem : MonoBehaviour
 		}
 		else
 		{
-			difficultyLabel.text = (string)Strings.Get("Difficulty" + profile.info.difficulty.ToString() + "_Title");
+			difficultyLabel.text = Strings.Get("Difficulty" + profile.info.difficulty.ToString() + "_Title");
 		}
 	}
 

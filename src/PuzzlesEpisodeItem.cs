@@ -18,12 +18,12 @@ public class PuzzlesEpisodeItem : MonoBehaviour
 	void Start()
 	{
 		// Key such as "Episode2_Title" for id 2.
-		title.text = (string)Strings.Get("Episode" + id + "_Title");
+		title.text = Strings.Get("Episode" + id + "_Title");
 
 		// Add special message for coming soon episodes.
 		if (id > 1)
 		{
-			comingSoon.text = (string)Strings.Get("Episode_ComingSoon");
+			comingSoon.text = Strings.Get("Episode_ComingSoon");
 			title.color = Utils.HexToColor("52a1c1");
 		}
 		else

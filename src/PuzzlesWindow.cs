@@ -30,7 +30,7 @@ public class PuzzlesWindow : BottomWindow
 	{
 		base.Start();
 		
-		title.text = (string)Strings.Get("PuzzlesWindow_Title");
+		title.text = Strings.Get("PuzzlesWindow_Title");
 		episodeItem.SetActive(false);
 		puzzleItem.SetActive(false);
 

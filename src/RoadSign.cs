@@ -46,7 +46,7 @@ public class RoadSign : MonoBehaviour
 	private void UpdateLabels()
 	{
 		// Needs gate to be set before any label update, including a language change.
-		title.text = Strings.Get("Level" + gate.gateExit.levelId + "_Title").ToString().ToUpper() + " " + (string)Strings.Get("Level" + gate.gateExit.levelId + "_Size");
+		title.text = Strings.Get("Level" + gate.gateExit.levelId + "_Title").ToString().ToUpper() + " " + Strings.Get("Level" + gate.gateExit.levelId + "_Size");
 		openLabel.text = Strings.Get("RoadSign_OpenLabel").ToString().ToUpper();
 		if (backTitle != null) backTitle.text = title.text;
 		if (backOpenLabel != null) backOpenLabel.text = openLabel.text;

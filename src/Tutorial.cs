@@ -96,7 +96,7 @@ public class Tutorial : MonoBehaviour
         // The duration is a static shared by every bottom hint dialog; hiding a dialog resets it
         // to 0.4, so it is set again before each hint.
         BottomHintDialog.duration = 2;
-        BottomHintDialog dialog = WindowsManager.ShowBottomMessageHintDialog((string)Strings.Get("Tutorial_Train"));
+        BottomHintDialog dialog = WindowsManager.ShowBottomMessageHintDialog(Strings.Get("Tutorial_Train"));
         dialog.OnHideStart += OnTrainHintHideStart;
         CamerasManager.instance.zoomCamera.Show(Train.instance.firstItem.transform.localPosition, ZoomCameraMode.Train);
     }
@@ -119,7 +119,7 @@ public class Tutorial : MonoBehaviour
     void ShowWagonHint()
     {
         BottomHintDialog.duration = 2;
-        BottomHintDialog dialog = WindowsManager.ShowBottomMessageHintDialog((string)Strings.Get("Tutorial_Wagon"));
+        BottomHintDialog dialog = WindowsManager.ShowBottomMessageHintDialog(Strings.Get("Tutorial_Wagon"));
         dialog.OnHideStart += OnWagonHintHideStart;
         CamerasManager.instance.zoomCamera.Show(Field.instance.trainDrops[0].transform.localPosition, ZoomCameraMode.Wagon);
     }
@@ -143,7 +143,7 @@ public class Tutorial : MonoBehaviour
         BottomHintDialog.canCloseByClickOutside = false;
         // The key is built from a running count, so the first swipe point reads "Tutorial_Swipe1",
         // the second "Tutorial_Swipe2", and so on.
-        swipeHintDialog = WindowsManager.ShowBottomMessageHintDialog((string)Strings.Get("Tutorial_Swipe" + swipeCount.ToString()));
+        swipeHintDialog = WindowsManager.ShowBottomMessageHintDialog(Strings.Get("Tutorial_Swipe" + swipeCount.ToString()));
         swipeCount++;
         swipeHintDialog.touchMask.SetActive(false);
     }
@@ -163,13 +163,13 @@ public class Tutorial : MonoBehaviour
 
     void ShowMatchHint()
     {
-        WindowsManager.ShowBottomMessageHintDialog((string)Strings.Get("Tutorial_Match"));
+        WindowsManager.ShowBottomMessageHintDialog(Strings.Get("Tutorial_Match"));
     }
 
     void ShowFinishHint()
     {
         BottomHintDialog.duration = 2;
-        BottomHintDialog dialog = WindowsManager.ShowBottomMessageHintDialog((string)Strings.Get("Tutorial_Finish"));
+        BottomHintDialog dialog = WindowsManager.ShowBottomMessageHintDialog(Strings.Get("Tutorial_Finish"));
         dialog.OnHideStart += OnFinishHintHideStart;
         Train.instance.StopMove();
         CamerasManager.instance.zoomCamera.Show(Train.instance.firstItem.transform.localPosition, ZoomCameraMode.Wagon);

@@ -18,7 +18,7 @@ public class UnlockDifficultyHint : HintDialogContent
 	{
 		// Key such as "UnlockDifficultyHint_Kids_Message" when the type is UnlockDifficultyHint
 		// and the difficulty type is Kids.
-		message.text = (string)Strings.Get(type.ToString() + "_" + difficulty.info.type.ToString() + "_Message");
+		message.text = Strings.Get(type.ToString() + "_" + difficulty.info.type.ToString() + "_Message");
 		image.sprite = Resources.Load<Sprite>("UI/Windows/HintDialog/unlock_difficulty_" + difficulty.info.type.ToString().ToLower() + "_hint_image");
 		image.SetNativeSize();
 	}

@@ -20,7 +20,7 @@ public class UnlockLevelHint : HintDialogContent
 		// The base sets the message from the type key.
 		base.Start();
 
-		buyButtonLabel.text = (string)Strings.Get("UnlockLevelHint_BuyButtonLabel");										
+		buyButtonLabel.text = Strings.Get("UnlockLevelHint_BuyButtonLabel");										
 		buyButtonCost.text = level.info.cost.ToString();
 	}
 

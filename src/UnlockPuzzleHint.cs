@@ -20,14 +20,14 @@ public class UnlockPuzzleHint : HintDialogContent
 	protected override void Start()
 	{
 		// Insert a difficulty into string.
-		string levelDifficultyText = (string)Strings.Get(type.ToString() + "_" + puzzle.info.difficulty.ToString());
+		string levelDifficultyText = Strings.Get(type.ToString() + "_" + puzzle.info.difficulty.ToString());
 		// Format argument {0} is the difficulty text and {1} is Settings.dropPuzzleScore.
-		message.text = string.Format((string)Strings.Get(type.ToString() + "_Message"), levelDifficultyText, Settings.dropPuzzleScore);
+		message.text = string.Format(Strings.Get(type.ToString() + "_Message"), levelDifficultyText, Settings.dropPuzzleScore);
 
 		image.sprite = Resources.Load<Sprite>("UI/Windows/HintDialog/unlock_puzzle_" + puzzle.info.difficulty.ToString().ToLower() + "_hint_image");
 		image.SetNativeSize();
 
-		buyButtonLabel.text = (string)Strings.Get("UnlockPuzzleHint_BuyButtonLabel");										
+		buyButtonLabel.text = Strings.Get("UnlockPuzzleHint_BuyButtonLabel");										
 		buyButtonCost.text = puzzle.info.cost.ToString();
 	}
 

@@ -34,32 +34,32 @@ public class WinWindow : SidesWindow
 	{
 		base.Start ();
 
-		resultsTitle.text = (string)Strings.Get ("WinWindow_ResultsTitle");
-		scoreTitle.text = (string)Strings.Get ("WinWindow_ScoreTitle");
+		resultsTitle.text = Strings.Get ("WinWindow_ResultsTitle");
+		scoreTitle.text = Strings.Get ("WinWindow_ScoreTitle");
 
 		//construct strings
 		var resultItemsNames = new System.Collections.Generic.List<string>();
 		var resultItemsValues = new System.Collections.Generic.List<string>();
 
-		resultItemsNames.Add( (string)Strings.Get("Result_Time_Name") );
+		resultItemsNames.Add( Strings.Get("Result_Time_Name") );
 		// Time in seconds split into whole minutes and seconds, e.g. 125.7 gives 2 and 5.
 		int timeMinutes = (int)Mathf.Floor( Profile.currentLevel.statistics.time / 60f );
 		int timeSeconds = (int)Mathf.Floor( Profile.currentLevel.statistics.time - timeMinutes * 60 );
-		resultItemsValues.Add( string.Format( (string)Strings.Get("Result_Time_Value"), timeMinutes, timeSeconds) );
+		resultItemsValues.Add( string.Format( Strings.Get("Result_Time_Value"), timeMinutes, timeSeconds) );
 
-		resultItemsNames.Add( (string)Strings.Get("Result_MaxSpeed_Name") );
+		resultItemsNames.Add( Strings.Get("Result_MaxSpeed_Name") );
 		// Truncates max speed to one decimal rather than rounding, e.g. 12.37 becomes 12.3.
 		float speedValue = Mathf.Floor( Profile.currentLevel.statistics.maxSpeed * 10f ) / 10f;
-		resultItemsValues.Add( string.Format( (string)Strings.Get("Result_MaxSpeed_Value"), speedValue ) );
+		resultItemsValues.Add( string.Format( Strings.Get("Result_MaxSpeed_Value"), speedValue ) );
 
-		resultItemsNames.Add( (string)Strings.Get("Result_TrainLength_Name") );
-		resultItemsValues.Add( string.Format( (string)Strings.Get("Result_TrainLength_Value"), Profile.currentLevel.statistics.trainLength) );
+		resultItemsNames.Add( Strings.Get("Result_TrainLength_Name") );
+		resultItemsValues.Add( string.Format( Strings.Get("Result_TrainLength_Value"), Profile.currentLevel.statistics.trainLength) );
 
-		resultItemsNames.Add( (string)Strings.Get("Result_WagonsCount_Name") );
-		resultItemsValues.Add( string.Format( (string)Strings.Get("Result_WagonsCount_Value"), Profile.currentLevel.statistics.wagonsCount) );
+		resultItemsNames.Add( Strings.Get("Result_WagonsCount_Name") );
+		resultItemsValues.Add( string.Format( Strings.Get("Result_WagonsCount_Value"), Profile.currentLevel.statistics.wagonsCount) );
 
-		resultItemsNames.Add( (string)Strings.Get("Result_MaxScore_Name") );
-		resultItemsValues.Add( string.Format( (string)Strings.Get("Result_MaxScore_Value"), Profile.currentLevel.statistics.maxScore) );
+		resultItemsNames.Add( Strings.Get("Result_MaxScore_Name") );
+		resultItemsValues.Add( string.Format( Strings.Get("Result_MaxScore_Value"), Profile.currentLevel.statistics.maxScore) );
 
 		//create items
 		for (int i = 0; i < resultItemsNames.Count; i++)
@@ -118,15 +118,15 @@ public class WinWindow : SidesWindow
 		//check record
 		if (Game.instance.score > record)
 		{
-			newRecordTitle.text = (string)Strings.Get ("WinWindow_NewRecordTitle");
-			recordTitle.text = (string)Strings.Get ("WinWindow_WasTitle");
+			newRecordTitle.text = Strings.Get ("WinWindow_NewRecordTitle");
+			recordTitle.text = Strings.Get ("WinWindow_WasTitle");
 			newRecord.SetActive (true);
 			soundName = "win_applause_record";
 		}
 		else
 		{
 			newRecordTitle.text = string.Empty;
-			recordTitle.text = (string)Strings.Get ("WinWindow_RecordTitle");
+			recordTitle.text = Strings.Get ("WinWindow_RecordTitle");
 			newRecord.SetActive (false);
 			if (Game.instance.score > 0)
 			{
