@@ -772,7 +772,7 @@ public class Profile
             // Fields absent from stored JSON read as 0, so new fields fall back to 0 rather than
             // to the Clear default.
             mRunsToReview = node["rtr"].AsInt;
-            mReviewNeverShowAgain = node["rns"].AsInt == 1 ? true : false;
+            mReviewNeverShowAgain = node["rns"].AsInt == 1;
 
             mScore = node["sc"].AsInt;
             // A stored array longer than four entries would overflow mRecords.

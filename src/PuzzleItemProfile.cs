@@ -111,7 +111,7 @@ public class PuzzleItemProfile
 		// Fields are assigned directly, so loading raises no change events. col and row are
 		// written by GetJSON but not read back.
 		mState = (PuzzleItemState)jsonNode["s"].AsInt;
-		mAlreadyDisplayed = jsonNode["d"].AsInt == 1 ? true : false;
+		mAlreadyDisplayed = jsonNode["d"].AsInt == 1;
 		mPosition = ParseVector3(jsonNode["p"]);
 
 		// More than four stored sides would overflow sideKinds. Fewer leave the remaining sides
