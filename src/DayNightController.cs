@@ -12,7 +12,7 @@ public class DayNightController : MonoBehaviour
 	
 	public Light sunLight;
 	
-	float lightIntencity;
+	float lightIntensity;
 	float lightFactor;
 	
 	Tweener lightTween;
@@ -27,7 +27,7 @@ public class DayNightController : MonoBehaviour
 	void Start ()
     {
     	lightFactor = 1;
-    	if (sunLight != null) lightIntencity = sunLight.intensity;
+    	if (sunLight != null) lightIntensity = sunLight.intensity;
     	
     	// A zero day duration starts the game at night instead.
     	if(Profile.difficulty.dayDuration > 0)
@@ -112,7 +112,7 @@ public class DayNightController : MonoBehaviour
 
 	private void LightTweenUpdate()
 	{
-		if (sunLight != null) sunLight.intensity = lightIntencity * lightFactor;
+		if (sunLight != null) sunLight.intensity = lightIntensity * lightFactor;
 	}
 	
 	private void SetTrainLights(bool on)

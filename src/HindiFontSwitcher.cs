@@ -9,7 +9,7 @@ using DG.Tweening;
 [RequireComponent (typeof(Text))]
 public class HindiFontSwitcher : MonoBehaviour 
 {
-	public static Font hindyFont;
+	public static Font hindiFont;
 
 	private Text textField;
 	private Font defaultFont;
@@ -20,7 +20,7 @@ public class HindiFontSwitcher : MonoBehaviour
 	private void Start() 
 	{
 		textField = GetComponent<Text>();
-		if (hindyFont == null) hindyFont = Resources.Load<Font>("Fonts/Hindi");
+		if (hindiFont == null) hindiFont = Resources.Load<Font>("Fonts/Hindi");
 		defaultFont = textField.font;
 		defaultSize = textField.fontSize;
 		defaultSpacing = textField.lineSpacing;
@@ -40,7 +40,7 @@ public class HindiFontSwitcher : MonoBehaviour
 	{
 		if (Localizing.currentLanguage == "hi")
 		{
-			textField.font = hindyFont;
+			textField.font = hindiFont;
 			// This checks the original font by its asset name. Bankir-Retro only gets a 1.5x size,
 			// with no change to line spacing. For example, a size of 20 becomes 30.
 			if (defaultFont.name == "Bankir-Retro")

@@ -26,7 +26,7 @@ public class TrainModel : MonoBehaviour
 	private Tweener showTween;
 	private Tweener rotateTween;
 	private bool isLightOn;
-	private float[] lightIntencities;
+	private float[] lightIntensities;
 	private float lightFactor;
 	private Tweener lightTween;
 
@@ -34,10 +34,10 @@ public class TrainModel : MonoBehaviour
 	{
 		if(lights.Length > 0)
 		{
-			lightIntencities = new float[lights.Length];
+			lightIntensities = new float[lights.Length];
 			for(int i = 0; i < lights.Length; i++)
 			{
-				lightIntencities[i] = lights[i].intensity;
+				lightIntensities[i] = lights[i].intensity;
 				lights[i].intensity = 0.0f;
 				lights[i].gameObject.SetActive(false);
 			}
@@ -234,7 +234,7 @@ public class TrainModel : MonoBehaviour
 	{
 		for(int i = 0; i < lights.Length; i++)
 		{
-			lights[i].intensity = lightIntencities[i] * lightFactor;
+			lights[i].intensity = lightIntensities[i] * lightFactor;
 		}
 	}
 

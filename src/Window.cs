@@ -129,7 +129,7 @@ public class Window : MonoBehaviour
 				return delayFactor;
 			}, x => {
 				delayFactor = x;
-			}, 1, 0.4f).SetUpdate (true).OnComplete (DefferedShowWindow);
+			}, 1, 0.4f).SetUpdate (true).OnComplete (DeferredShowWindow);
 		}
 		else
 		{
@@ -153,7 +153,7 @@ public class Window : MonoBehaviour
 		HideWindow (immediate);
 	}
 
-	private void DefferedShowWindow()
+	private void DeferredShowWindow()
 	{
 		delayTween = null;
 

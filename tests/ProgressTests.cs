@@ -142,7 +142,7 @@ public class ProgressTests : GameTest
         source.icon = Add<Image>(source.gameObject, "Icon");
         source.title = Add<Text>(source.gameObject, "Title");
         popup.sourceItemObject = source.gameObject;
-        HindiFontSwitcher.hindyFont = new Font();
+        HindiFontSwitcher.hindiFont = new Font();
         Font font = new Font();
         LoadingIndicator loading = Scene<LoadingIndicator>("Loading", l =>
         {
@@ -163,7 +163,7 @@ public class ProgressTests : GameTest
         Engine.Step();
         Text label = loading.label;
         Assert.Equal(Strings.Get("LoadingIndicator_Label").values["hi"], label.text);
-        Assert.Same(HindiFontSwitcher.hindyFont, label.font);
+        Assert.Same(HindiFontSwitcher.hindiFont, label.font);
         Assert.Equal((24, 1.23f, 48), (label.fontSize, label.lineSpacing, label.resizeTextMaxSize));
         Assert.Equal(9f, label.GetComponent<RectTransform>().offsetMin.x);
 
